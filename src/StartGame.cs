@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StartGame : MonoBehaviour
+{
+	void Start () {
+	}
+}

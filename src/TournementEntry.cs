@@ -1,0 +1,15 @@
+using UnityEngine;
+using WelteVia;
+using WelteVia.Shared;
+using WelteVia.Parts;
+
+public class TournementEntry  {
+	public string name;
+	public Texture2D logo;
+	public TournamentModel model;
+	public TournementEntry(string name, Texture2D logo, TournamentModel model){
+		this.name = name;
+		this.logo = logo;
+		this.model = model;
+	}
+}

@@ -1,0 +1,81 @@
+using NUnit.Framework;
+using uLink;
+using UnityEngine;
+
+namespace WelteVia
+{
+    [TestFixture]
+    public class ItemBoosterModelSerializerNET
+    {
+        #region Serializer
+
+        const byte V = 1;
+
+        #region BitStreamSerializer
+        static public void BitStreamSerializer(BitStream stream, System.Object instance, params System.Object[] args)
+        {
+            var model = (ItemBoosterModel)instance;
+
+            ItemModelSerializerNET.BitStreamSerializer(stream, model);
+
+            stream.WriteByte(V);
+
+            SerializerNET.WriteStringSafe(stream, model.boosterType);
+        }
+        #endregion
+
+        #region BitStreamDeserializer
+
+        static public object BitStreamDeserializer(BitStream stream, params object[] args)
+        {
+            var model = new ItemBoosterModel();
+
+            ItemModelSerializerNET.BitStreamDeserializer(model, stream);
+
+            var version = stream.ReadByte();
+
+            if (version == V) return BitStreamDeserializer1(model, stream);
+
+            throw new UnityException("Unknown version " + version);
+        }
+
+        static ItemBoosterModel BitStreamDeserializer1(ItemBoosterModel model, BitStream stream)
+        {
+            model.boosterType = SerializerNET.ReadStringSafe(stream);
+
+            return model;
+        }
+        #endregion
+
+        #endregion
+
+        #region Tests
+
+        [Test]
+        public static void DataTest()
+        {
+            var sm = new ItemBoosterModel();
+
+            sm.boosterType = "BoosterType";
+
+            var stream = new BitStream(true);
+            BitStreamSerializer(stream, sm);
+
+            var stream2 = new BitStream(stream._data, true);
+            var dsm = (ItemBoosterModel)BitStreamDeserializer(stream2);
+
+            Assert.AreEqual(dsm.name, sm.name);
+            Assert.AreEqual(dsm.description, sm.description);
+            Assert.AreEqual(dsm.type, sm.type);
+            Assert.AreEqual(dsm.quality, sm.quality);
+            Assert.AreEqual(dsm.iconReferance, sm.iconReferance);
+            Assert.AreEqual(dsm.value, sm.value);
+            Assert.AreEqual(dsm.name, sm.name);
+            Assert.AreEqual(dsm.maxStack, sm.maxStack);
+            Assert.AreEqual(dsm.boosterType, sm.boosterType);
+
+            Assert.AreEqual(dsm.ToString(), sm.ToString());
+        }
+        #endregion
+    }
+}
