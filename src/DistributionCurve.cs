@@ -1,7 +1,7 @@
 using UnityEngine;
 using NUnit.Framework;
 
-[TestFixture]
+[TestFixture(new float[] {0f, 1f})]
 public class DistributionCurve  {
 	float[] values;
 	float start;

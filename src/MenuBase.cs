@@ -57,6 +57,6 @@ public class MenuBase : uLink.MonoBehaviour
         for (int i = 0; i < menuItems.Count; i++)
             menuItems[i].RenderSelf();
 
-        GUI.Label(new Rect(0, 0, nativeWidth, nativeHeight), MenuStateController.version + " " + Analytics.Instance.appVersion, "VersionLabel");
+        GUI.Label(new Rect(0, 0, nativeWidth, nativeHeight), MenuStateController.version + " " + GoogleUniversalAnalytics.Instance.appVersion, "VersionLabel");
     }
 }

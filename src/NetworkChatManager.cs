@@ -68,7 +68,7 @@ public class NetworkChatManager : MonoBehaviour {
 	// Handle Statistics data display
 	void OnGUI () {
 		if (MenuStateController.instance != null) {
-			if (MenuStateController.instance.currentMenuState == MenuStateController.MenuState.InGame) {
+			if (MenuStateController.instance.currentMenuState == MenuStateController.MenuState.None) {
 				// Check if you arnt current alive
 				if (ShipStatusController.instance != null && ShipStatusController.instance.dead) {
 					// Open Chat

@@ -3,6 +3,7 @@ using uLink;
 using Network = uLink.Network;
 using NetworkPlayer = uLink.NetworkPlayer;
 using RPCMode = uLink.RPCMode;
+using MonoBehaviour = UnityEngine.MonoBehaviour;
 using MasterServer = uLink.MasterServer;
 using MasterServerEvent = uLink.MasterServerEvent;
 

@@ -6,6 +6,7 @@ using Network = uLink.Network;
 using NetworkPlayer = uLink.NetworkPlayer;
 using NetworkViewID = uLink.NetworkViewID;
 using RPCMode = uLink.RPCMode;
+using MonoBehaviour = UnityEngine.MonoBehaviour;
 
 public class NetworkGameManager : MonoBehaviour {
 

@@ -4,6 +4,7 @@ using uLink;
 using Network = uLink.Network;
 using NetworkPlayer = uLink.NetworkPlayer;
 using RPCMode = uLink.RPCMode;
+using MonoBehaviour = UnityEngine.MonoBehaviour;
 
 public class PlayerListEntry
 {

@@ -34,7 +34,7 @@ public class ShipMovementController : MonoBehaviour {
 		rotationTo = transform.rotation;
 	}
 	bool IsControllable(){
-		if(uLink.NetworkView.Get(this).isMine && ShipStatusController.instance.hitPoints > 0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.Play && !NetworkChatManager.instance.chatActive){
+		if(uLink.NetworkView.Get(this).isMine && ShipStatusController.instance.hitPoints > 0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.None && !NetworkChatManager.instance.chatActive){
 			return true;
 		}
 		return false;

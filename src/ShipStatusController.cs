@@ -7,7 +7,8 @@ public class ShipStatusController : MonoBehaviour {
 		Impact,
 		Projectile,
 		Beam,
-		Explosive
+		Explosive,
+		Energy
 	};
 	
 	public GameObject ship;
@@ -97,7 +98,7 @@ public class ShipStatusController : MonoBehaviour {
 		}
 	}
 	bool IsControllable(){
-		if(uLink.NetworkView.Get(this).isMine && instance.hitPoints > 0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.Play && !NetworkChatManager.instance.chatActive){
+		if(uLink.NetworkView.Get(this).isMine && instance.hitPoints > 0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.None && !NetworkChatManager.instance.chatActive){
 			return true;
 		}
 		return false;

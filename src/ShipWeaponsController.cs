@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using uLobby;
 using WelteVia;
-using WelteVia.Shared;
-using WelteVia.Parts;
 
 public class ShipWeaponsController : MonoBehaviour {
 	public static ShipWeaponsController instance;

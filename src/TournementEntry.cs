@@ -1,7 +1,5 @@
 using UnityEngine;
 using WelteVia;
-using WelteVia.Shared;
-using WelteVia.Parts;
 
 public class TournementEntry  {
 	public string name;

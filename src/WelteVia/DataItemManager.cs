@@ -5,8 +5,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using INab.Lib.Serialization;
-using INab.Lib.Collections;
 using uLobby;
 
 namespace WelteVia

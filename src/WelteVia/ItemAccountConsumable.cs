@@ -3,7 +3,6 @@
  * fields.
  */
 using WelteVia;
-using INab.Lib.Collections;
 
 namespace WelteVia
 {

@@ -2,7 +2,6 @@
  * Item definition for a booster, extending the base item with a booster type string.
  */
 using WelteVia;
-using INab.Lib.Collections;
 
 namespace WelteVia
 {

@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 using WelteVia;
-using INab.Lib.Collections;
 
 namespace WelteVia
 {

@@ -3,7 +3,6 @@
  * boost settings on top of the base item fields.
  */
 using WelteVia;
-using INab.Lib.Collections;
 
 namespace WelteVia
 {

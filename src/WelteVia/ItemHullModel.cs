@@ -3,7 +3,6 @@
  * booster slot count and a special script name.
  */
 using WelteVia;
-using INab.Lib.Collections;
 
 namespace WelteVia
 {

@@ -263,7 +263,7 @@ namespace WelteVia
 			model.type = "Type";
 			model.quality = "Quality";
 			model.iconReferance = "IconReferance";
-			model.value = 100L;
+			model.value = 100;
 			model.name="Name";
 			model.maxStack = 1;
 			
@@ -478,7 +478,7 @@ namespace WelteVia
 			model.type = "Type";
 			model.quality = "Quality";
 			model.iconReferance = "IconReferance";
-			model.value = 100L;
+			model.value = 100;
 			model.name="Name";
 			model.maxStack = 1;
 			model.maxBoosters=3;
