@@ -3,5 +3,16 @@ using UnityEngine;
 public class StartGame : MonoBehaviour
 {
 	void Start () {
+		gameObject.AddComponent<uLinkNetworkView>();
+		gameObject.AddComponent<AudioSource>();
+		gameObject.AddComponent<GoogleUniversalAnalytics>().appVersion = "0.7.3";
+		gameObject.AddComponent<InputManager>();
+		gameObject.AddComponent<NetworkPlayersManager>();
+		gameObject.AddComponent<NetworkGameManager>();
+		gameObject.AddComponent<NetworkConnectionManager>();
+		gameObject.AddComponent<NetworkChatManager>();
+		gameObject.AddComponent<MusicController>().musicTracks = new AudioClip[0];
+		gameObject.AddComponent<ServerLobbyConnect>();
+		gameObject.AddComponent<DataCache>();
 	}
 }

@@ -18,7 +18,7 @@ namespace UnityEngine
 		public float value;
 		public override string ToString()
 		{
-			string s = kind + (style != null && style != kind ? " [" + style + "]" : "") + " \"" + text + "\"";
+			string s = kind + (style != null ? " [" + style + "]" : "") + (kind == "slider" ? "" : " \"" + text + "\"");
 			if (kind == "toggle") s += value != 0 ? " on" : " off";
 			if (kind == "slider") s += " " + value.ToString("0.###");
 			return s;
