@@ -100,11 +100,12 @@ namespace uLink
 	// Sends arguments through the codecs, as a call over the wire does, and reads them as the method's parameters.
 	public static class Wire
 	{
-		public static IEnumerable<MethodInfo> Methods(Type type, string name)
+		// The methods of that name, marked [RPC] unless any method will do.
+		public static IEnumerable<MethodInfo> Methods(Type type, string name, bool rpcOnly = true)
 		{
 			for (Type t = type; t != null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.IsDefined(typeof(RPC), true)) yield return m;
+					if (m.Name == name && (!rpcOnly || m.IsDefined(typeof(RPC), true))) yield return m;
 		}
 
 		// The arguments as the method receives them, or null when they do not fit its parameters.

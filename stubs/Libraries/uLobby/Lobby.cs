@@ -66,15 +66,17 @@ namespace uLobby
 		public static void RPC(string rpcName, LobbyPeer target, params object[] args)
 		{
 			if (!connected) { Debug.LogError("Lobby.RPC " + rpcName + ": not connected"); return; }
-			MethodInfo method = server.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-				.Select(m => m.Name == rpcName ? m : null).Where(m => m != null && Wire.Carry(m, args, null) != null).FirstOrDefault();
+			MethodInfo method = Wire.Methods(server.GetType(), rpcName, false).FirstOrDefault(m => Wire.Carry(m, args, null) != null);
 			if (method == null) { Debug.LogError("Lobby.RPC " + rpcName + " fits no method of the lobby"); return; }
 			method.Invoke(server, Wire.Carry(method, args, null));
 		}
 
+		// Destroyed components hear nothing.
+		static List<object> Live() { return listeners.Where(l => !(l is UnityEngine.Object) || (UnityEngine.Object)l).ToList(); }
+
 		static void Notify(string message)
 		{
-			foreach (object listener in listeners.ToList())
+			foreach (object listener in Live())
 			{
 				MethodInfo m = listener.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null);
 				if (m != null) m.Invoke(listener, null);
@@ -83,7 +85,7 @@ namespace uLobby
 
 		internal static void Deliver(string rpcName, object[] args)
 		{
-			foreach (object listener in listeners.ToList())
+			foreach (object listener in Live())
 				foreach (MethodInfo m in Wire.Methods(listener.GetType(), rpcName))
 				{
 					object[] received = Wire.Carry(m, args, null);
