@@ -5,18 +5,6 @@ using WelteVia;
 
 public class LobbyTests : PlayerTest
 {
-	LobbyService Lobby { get { return (LobbyService)uLobby.Lobby.server; } }
-
-	void Register(string handle, string email, string password)
-	{
-		Do("click Register", "type 0 " + handle, "type 1 " + email, "type 2 " + email, "type 3 " + password, "type 4 " + password, "click Register");
-	}
-
-	void LogIn(string email, string password)
-	{
-		Do("type 0 " + email, "type 1 " + password, "click Login", "wait 1");
-	}
-
 	[Test]
 	public void RegisterMakesTheAccountOnce()
 	{

@@ -33,6 +33,24 @@ public abstract class PlayerTest
 		foreach (string command in commands) Assert.IsTrue(Player.Command(command), command + "\n" + Player.Screen());
 	}
 
+	protected LobbyService Lobby { get { return (LobbyService)uLobby.Lobby.server; } }
+
+	protected void Register(string handle, string email, string password)
+	{
+		Do("click Register", "type 0 " + handle, "type 1 " + email, "type 2 " + email, "type 3 " + password, "type 4 " + password, "click Register");
+	}
+
+	protected void LogIn(string email, string password)
+	{
+		Do("type 0 " + email, "type 1 " + password, "click Login", "wait 1");
+	}
+
+	protected void RegisterAndLogIn()
+	{
+		Register("Ann", "a@x.org", "pw");
+		LogIn("a@x.org", "pw");
+	}
+
 	protected bool Shows(string kind, string text)
 	{
 		return Host.screen.Any(i => i.kind == kind && i.text == text);

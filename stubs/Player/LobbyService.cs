@@ -13,7 +13,7 @@ public class LobbyService : LobbyServer
 	readonly Dictionary<string, Entry> accounts = new Dictionary<string, Entry>();
 	readonly Dictionary<string, ItemModel> catalog = new Dictionary<string, ItemModel>();
 	readonly Dictionary<string, TournamentModel> tournaments = new Dictionary<string, TournamentModel>();
-	// The data requests and tournament reports received, in order.
+	// The data requests, queue joins and tournament reports received, in order.
 	public readonly List<string> calls = new List<string>();
 
 	public LobbyService()
@@ -92,7 +92,11 @@ public class LobbyService : LobbyServer
 
 	void GetTournament(string name) { Reply("SetTournament", name, tournaments[name]); }
 
-	void JoinTournamentQueue(string name) { Reply("InTournamentQueue", name); }
+	void JoinTournamentQueue(string name)
+	{
+		calls.Add("JoinTournamentQueue " + name);
+		Reply("InTournamentQueue", name);
+	}
 
 	void IKilledSomeone(string tournament) { calls.Add("IKilledSomeone " + tournament); }
 	void IWasKilled(string tournament) { calls.Add("IWasKilled " + tournament); }

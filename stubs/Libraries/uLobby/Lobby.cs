@@ -32,7 +32,7 @@ namespace uLobby
 		public abstract Account RegisterAccount(string name, string password, string handle, out AccountError error);
 
 		// Sends an RPC to the client's listeners.
-		protected void Reply(string rpcName, params object[] args)
+		public void Reply(string rpcName, params object[] args)
 		{
 			Wire.Later(() => Lobby.Deliver(rpcName, args));
 		}
