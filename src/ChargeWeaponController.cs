@@ -48,7 +48,7 @@ public class ChargeWeaponController : WeaponController {
 						// velocity, and a release with no charge sends zero for both.
 						sendModel.damage = model.damage * storedCharge;
 						sendModel.velocity = model.velocity * storedCharge;
-						uLink.NetworkView.Get (ShipWeaponsController.instance).RPC ("Fire", uLink.RPCMode.All, gameObject.transform.position, newRotation, sendModel);
+						uLink.NetworkView.Get (ShipWeaponsController.instance).RPC ("Fire", uLink.RPCMode.All, gameObject.transform.position, newRotation, sendModel, side);
 				}
 				// Cleared on every stop, whether or not a shot went out, so no charge carries over
 				// to the next press.

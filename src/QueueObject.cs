@@ -101,7 +101,7 @@ public class QueueObject : MenuBase {
         if (NetworkPlayersManager.instance.networkPlayers.Count >= playerCount) {
             Lobby.RPC("IStartedATournamentGame", Lobby.lobby, queueFor);
             uLink.NetworkView.Get(NetworkGameManager.instance).RPC("SetWinKills", uLink.RPCMode.All, 10);
-            uLink.NetworkView.Get(NetworkGameManager.instance).RPC("LoadAndStartGame", uLink.RPCMode.All, 10);
+            uLink.NetworkView.Get(NetworkGameManager.instance).RPC("LoadAndStartGame", uLink.RPCMode.All);
             yield return null;
         }
         else {

@@ -82,6 +82,20 @@ public class NetworkTests : PlayerTest
 	}
 
 	[Test]
+	public void TournamentGameStartsOnceTwoPlayersAreIn()
+	{
+		Queue();
+		NetworkPlayersManager.instance.networkPlayers.Add("Bob", new PlayerListEntry(new uLink.NetworkPlayer(1), "Bob", 2, 0, 0));
+		Lobby.Reply("StartTournamentGame", "Cup Game 3");
+		Do("wait 2");
+		CollectionAssert.Contains(Lobby.calls, "IStartedATournamentGame Spring Cup");
+		Assert.AreEqual(10, NetworkGameManager.instance.winKills);
+		Assert.AreEqual("Spring Cup", NetworkGameManager.instance.tournamentID);
+		CollectionAssert.Contains(Lobby.calls, "IJoinedTournamentGame Spring Cup");
+		Assert.AreEqual(MenuStateController.MenuState.None, State);
+	}
+
+	[Test]
 	public void TournamentJoinWithNoSuchGameRequeues()
 	{
 		Queue();

@@ -24,9 +24,7 @@ namespace WelteVia
 		
 		public override string ToString ()
 		{
-			// The arrays go through Model.ToString, but decals is passed as the array itself, so
-			// string.Format prints its type name rather than its contents.
-			return string.Format ("[BayModel: weapons={0}, weaponBoosters={1}, engine={2}, engineBoosters={3}, shield={4}, shieldBoosters={5}, reactor={6}, reactorBoosters={7}, hull={8}, hullBoosters={9}, paint={10}, decals={11}]", Model.ToString(weapons), Model.ToString(weaponBoosters), engine, Model.ToString(engineBoosters), shield, Model.ToString(shieldBoosters), reactor, Model.ToString(reactorBoosters), hull, Model.ToString(hullBoosters), Model.ToString(paint), decals);
+			return string.Format ("[BayModel: weapons={0}, weaponBoosters={1}, engine={2}, engineBoosters={3}, shield={4}, shieldBoosters={5}, reactor={6}, reactorBoosters={7}, hull={8}, hullBoosters={9}, paint={10}, decals={11}]", Model.ToString(weapons), Model.ToString(weaponBoosters), engine, Model.ToString(engineBoosters), shield, Model.ToString(shieldBoosters), reactor, Model.ToString(reactorBoosters), hull, Model.ToString(hullBoosters), Model.ToString(paint), Model.ToString(decals));
 		}
 	}
 }

@@ -50,13 +50,13 @@ namespace WelteVia
 				
 				if (bestPlayers[i] == player) {
 					iToUpdate = i;
-					break;
+					continue;
 				}
 				
-				// iToInsert ends one past the last lower score that comes before the player's
-				// existing entry.
+				// iToInsert ends at the slot the score takes once the player's existing entry is
+				// left out: one past the last lower score of another player.
 				if (bestRanks[i] < score)
-					iToInsert = i+1;
+					iToInsert = iToUpdate < i ? i : i+1;
 					
 				
 			}
