@@ -42,6 +42,7 @@ public class ChargeWeaponController : WeaponController {
 																							 ShipStatusController.instance.ship.transform.rotation.eulerAngles.y + devOriginallyY,
 																							 ShipStatusController.instance.ship.transform.rotation.eulerAngles.z);
 						WelteVia.ItemWeaponModel sendModel = new WelteVia.ItemWeaponModel ();
+						sendModel.name = model.name;
 						sendModel.projectilePrefabName = model.projectilePrefabName;
 						sendModel.accuracy = 1f;
 						// Example: 1.5 seconds of charge sends 1.5 times the model's damage and

@@ -193,7 +193,7 @@ public class NetworkGameManager : MonoBehaviour {
 				
 				spawnPos = availableSpawnPoints[UnityEngine.Random.Range(0, availableSpawnPoints.Count)].transform.position;
 				
-				uLink.NetworkView.Get(NetworkGameManager.instance).RPC("RequestPlayer", RPCMode.AllBuffered, Network.player);
+				uLink.NetworkView.Get(NetworkGameManager.instance).RPC("RequestPlayer", RPCMode.OthersBuffered, Network.player);
 				
 				if(!Network.isServer)
 				uLink.NetworkView.Get(NetworkGameManager.instance).RPC("RequestItemSpawns", RPCMode.Server, Network.player);

@@ -23,8 +23,8 @@ public class LobbyService : LobbyServer
 		Add("Thruster", new ItemEngineModel { mass = 2, impulsePower = new[] { 0f, 0.5f, 1f }, thrust = new[] { 0f, 600f, 1000f }, boostType = "Afterburner", boost = 2, boostPowerConsumption = 20, boostTime = 3 });
 		Add("Aegis", new ItemShieldModel { mass = 2, capacity = 50, charge = 10, fullChargePowerCost = 30, delay = 2 });
 		Add("Core", new ItemReactorModel { mass = 3, capacity = 100, powerGeneration = new[] { 5f, 10f, 15f } });
-		Add("Pulse", new ItemWeaponModel { prefabName = "Pulse", weaponType = "Projectile", projectilePrefabName = "Bullet", powerConsumption = 2, damage = 5, accuracy = 1, fireRate = 0.1f, velocity = 200, clipSize = 20, clipReloadTime = 2 });
-		Add("Laser", new ItemWeaponModel { prefabName = "Laser", weaponType = "Beam", projectilePrefabName = "Beam", powerConsumption = 20, damage = 10, accuracy = 1, fireRate = 0.1f });
+		Add("Pulse", new ItemWeaponModel { prefabName = "Pulse", weaponType = "Projectile", projectilePrefabName = "Bullet", powerConsumption = 2, damage = 5, accuracy = 1, fireRate = 10, velocity = 200, clipSize = 20, clipReloadTime = 2 });
+		Add("Laser", new ItemWeaponModel { prefabName = "Laser", weaponType = "Beam", projectilePrefabName = "Beam", powerConsumption = 20, damage = 10, accuracy = 1, fireRate = 10 });
 		Add("Charger", new ItemWeaponModel { prefabName = "Charger", weaponType = "Charge", projectilePrefabName = "Charge", powerConsumption = 10, damage = 20, velocity = 100, maxCharge = 3, fireRate = 1 });
 		DateTime now = DateTime.Now;
 		tournaments["Spring Cup"] = new TournamentModel { name = "Spring Cup", description = "Most kills in a week.", logoPath = "http://game.example/tournaments/spring.png", starts = now.AddDays(-1), ends = now.AddDays(6), availableHulls = new[] { "Duzzy", "Wasp" } };

@@ -70,7 +70,13 @@ namespace UnityEngine
 	public static class Resources
 	{
 		// Prefabs that a host hands in by path; everything else is missing art.
-		public static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+
+		public static void Add(string path, GameObject prefab)
+		{
+			prefab.assetFlag = true;
+			prefabs[path] = prefab;
+		}
 
 		public static Object Load(string path)
 		{

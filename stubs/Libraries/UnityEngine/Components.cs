@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's built-in components: cameras, audio, physics, renderers, particles and animation.
-// Nothing is rendered or heard and physics finds nothing; a Rigidbody integrates its forces plainly.
+// Nothing is rendered or heard and physics finds nothing; a Rigidbody turns forces into velocity plainly.
 using System.Linq;
 
 namespace UnityEngine

@@ -44,7 +44,9 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeFlag = true;
-		internal bool asset;
+		internal bool assetFlag;
+		// Prefabs handed to Resources, with their children, are assets: not in the scene, never woken.
+		internal bool asset { get { return assetFlag || (transform.parent != null && transform.parent.gameObject.asset); } }
 		public string tag = "Untagged";
 		public int layer;
 

@@ -90,7 +90,7 @@ namespace uLink
 				{
 					object[] received = Wire.Carry(m, args, info);
 					if (received == null) continue;
-					m.Invoke(target, received);
+					Host.Invoke(target, m, received);
 					return;
 				}
 			Debug.LogError("RPC " + rpcName + " with " + args.Length + " arguments fits no method on " + gameObject.name);
@@ -115,7 +115,8 @@ namespace uLink
 			bool withInfo = parameters.Length > 0 && info != null && parameters[parameters.Length - 1].ParameterType == info.GetType();
 			if (parameters.Length - (withInfo ? 1 : 0) != args.Length) return null;
 			BitStream stream = new BitStream(true);
-			foreach (object arg in args) stream.WriteObject(arg);
+			for (int i = 0; i < args.Length; i++)
+				stream.WriteObject((args[i] != null ? args[i].GetType() : parameters[i].ParameterType).TypeHandle, args[i]);
 			BitStream wire = new BitStream(stream._data, true);
 			object[] received = new object[parameters.Length];
 			try

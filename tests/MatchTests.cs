@@ -1,0 +1,237 @@
+using System.Linq;
+using NUnit.Framework;
+using UnityEngine;
+using WelteVia;
+
+public class MatchTests : PlayerTest
+{
+	GameObject ship;
+	ShipStatusController Status { get { return ShipStatusController.instance; } }
+
+	// Hosts a match with the given bay; the level's objects appear as the engine loads the level.
+	void HostMatch(int bay)
+	{
+		TestScene.AddPrefabs();
+		RegisterAndLogIn();
+		NetworkPlayersManager.instance.SetActiveBay(NetworkPlayersManager.playerModel.bays[bay]);
+		Do("click Public Match", "click Host Server", "type 0 Arena");
+		Host.Click("Create Game");
+		Host.Frame();
+		TestScene.AddLevel();
+		Host.Run(1f);
+		ship = Status.ship;
+	}
+
+	[Test]
+	public void TheShipSpawnsWithItsLoadout()
+	{
+		HostMatch(0);
+		Assert.AreEqual(MenuStateController.MenuState.None, State);
+		Assert.AreEqual("Ann", ship.name);
+		Vector3 at = ship.transform.position;
+		Assert.IsTrue(NetworkGameManager.instance.spawnPoints.Any(p => p.transform.position == at));
+		Assert.AreEqual("Duzzy", Status.hull.name);
+		Assert.IsInstanceOf<ProjectileWeaponController>(ShipWeaponsController.instance.leftWeaponController);
+		Assert.IsInstanceOf<BeamWeaponController>(ShipWeaponsController.instance.rightWeaponController);
+		Assert.IsNotNull(ship.GetComponent<MissileSpecial>());
+		Assert.AreSame(Camera.main.gameObject, Status.cam);
+		Assert.AreSame(ship.transform, Camera.main.transform.parent);
+		Assert.IsNotNull(GameObject.Find("StartGame").GetComponent<InGameHUD>());
+		Assert.IsTrue(Shows("label", "<color=#ffffffa0>Players: (Kills: 0)</color>"));
+	}
+
+	[Test]
+	public void FlightFollowsTheControlsUnlessAMenuOrTheChatIsOpen()
+	{
+		HostMatch(0);
+		float idlePitch = ship.audio.pitch;
+		Host.Hold(KeyCode.W, true);
+		Host.Run(1f);
+		Assert.Greater(ShipMovementController.instance.throttle, 0.5f);
+		Assert.Greater(ship.audio.pitch, idlePitch);
+		Host.Hold(KeyCode.LeftShift, true);
+		Host.Run(1f);
+		Assert.Less(Status.capacitorCapacity, Status.reactor.capacity - 3f);
+		Host.Hold(KeyCode.LeftShift, false);
+		Host.Hold(KeyCode.W, false);
+		Do("key Escape");
+		float throttle = ShipMovementController.instance.throttle;
+		Host.Hold(KeyCode.S, true);
+		Host.Run(0.5f);
+		Assert.AreEqual(throttle, ShipMovementController.instance.throttle, "in-game menu open");
+		Do("click Continue");
+		NetworkChatManager.instance.chatActive = true;
+		throttle = ShipMovementController.instance.throttle;
+		Host.Run(0.5f);
+		Assert.AreEqual(throttle, ShipMovementController.instance.throttle, "chat open");
+	}
+
+	[Test]
+	public void AProjectileWeaponFiresEmptiesItsClipAndReloads()
+	{
+		HostMatch(0);
+		WeaponController gun = ShipWeaponsController.instance.leftWeaponController;
+		Host.Hold(KeyCode.Mouse0, true);
+		Host.Run(1f);
+		ProjectileController[] shots = Spawned.all.Select(s => s.GetComponent<ProjectileController>()).ToArray();
+		Assert.AreEqual(20 - gun.clip, shots.Length);
+		Assert.AreEqual(5f, shots[0].damage);
+		Host.Run(1.5f);
+		Assert.AreEqual(20, gun.clip, "reloaded");
+		Assert.Less(Status.capacitorCapacity, 75f, "the reload took power");
+	}
+
+	[Test]
+	public void ABeamDrainsTheCapacitorAndStopsWhenItCannotPay()
+	{
+		HostMatch(0);
+		WeaponController beam = ShipWeaponsController.instance.rightWeaponController;
+		Host.Hold(KeyCode.Mouse1, true);
+		Host.Run(1f);
+		Assert.IsTrue(beam.active);
+		Assert.AreEqual(1, ShipWeaponsController.instance.activeChannels.Count);
+		Assert.Less(Status.capacitorCapacity, Status.reactor.capacity - 3f);
+		Status.capacitorCapacity = 0.1f;
+		Host.Run(0.1f);
+		Assert.IsFalse(beam.active);
+		Assert.IsEmpty(ShipWeaponsController.instance.activeChannels);
+	}
+
+	[Test]
+	public void AChargedShotScalesWithTheSecondsHeld()
+	{
+		HostMatch(1);
+		Assert.IsInstanceOf<ChargeWeaponController>(ShipWeaponsController.instance.leftWeaponController);
+		Host.Hold(KeyCode.Mouse0, true);
+		Host.Run(1.5f);
+		Host.Hold(KeyCode.Mouse0, false);
+		Host.Run(0.1f);
+		ProjectileController shot = Spawned.all.First().GetComponent<ProjectileController>();
+		Assert.AreEqual(30f, shot.damage, 1f);
+		Assert.AreEqual(150f, shot.velocity, 5f);
+	}
+
+	[Test]
+	public void DamageTakesTheShieldFirstAndDeathWaitsForRespawn()
+	{
+		HostMatch(0);
+		Status.DamageFrom("Ann");
+		Status.DamageType(ShipStatusController.TypeOfDamage.Projectile);
+		Status.DamageValue(30f);
+		Assert.AreEqual(20f, Status.shieldValue);
+		Assert.AreEqual(100f, Status.hitPoints);
+		Status.DamageValue(40f);
+		Assert.AreEqual(0f, Status.shieldValue);
+		Assert.AreEqual(80f, Status.hitPoints);
+		Status.DamageValue(100f);
+		Assert.IsTrue(Status.dead);
+		Assert.AreEqual(Time.time + 10f, Status.respawnTime, 0.01f);
+		Assert.AreEqual(1, NetworkPlayersManager.instance.playerDeaths);
+		Do("wait 10");
+		Do("click Respawn");
+		Assert.IsFalse(Status.dead);
+		Assert.AreEqual(100f, Status.hitPoints);
+		Assert.AreEqual(50f, Status.shieldValue);
+		Assert.AreEqual(100f, Status.capacitorCapacity, 1f);
+		Vector3 at = ship.transform.position;
+		Assert.IsTrue(NetworkGameManager.instance.spawnPoints.Any(p => p.transform.position == at));
+	}
+
+	[Test]
+	public void PickupsGiveResourcesThatSpecialsSpend()
+	{
+		HostMatch(0);
+		PickupSpawner pickup = NetworkGameManager.instance.itemSpawners.Single().GetComponent<PickupSpawner>();
+		pickup.SendMessage("OnTriggerEnter", ship.collider);
+		Assert.AreEqual(1, Status.resource);
+		Assert.IsFalse(pickup.availableForCollection);
+		Assert.IsFalse(pickup.renderer.enabled);
+		Do("wait 5");
+		Assert.IsTrue(pickup.availableForCollection);
+		Status.resource = 3;
+		pickup.SendMessage("OnTriggerEnter", ship.collider);
+		Assert.AreEqual(3, Status.resource, "up to three");
+		Assert.IsTrue(pickup.availableForCollection);
+		Status.resource = 1;
+		Do("wait 3", "key Space");
+		Assert.AreEqual(0, Status.resource);
+		Assert.IsNotNull(Spawned.all.Single().GetComponent<MissileController>());
+		Status.AddResource(1);
+		Do("key Space");
+		Assert.AreEqual(1, Status.resource, "cooldown");
+		Do("wait 3", "key Space");
+		Assert.AreEqual(0, Status.resource);
+	}
+
+	[Test]
+	public void TheCloakEndsAfterItsDuration()
+	{
+		HostMatch(1);
+		CloakSpecial cloak = ship.GetComponent<CloakSpecial>();
+		Status.AddResource(1);
+		Do("wait 7", "key Space");
+		Assert.IsTrue(cloak.active);
+		Do("wait 7");
+		Assert.IsFalse(cloak.active);
+	}
+
+	[Test]
+	public void ReachingTheKillTargetOpensTheDebrief()
+	{
+		HostMatch(0);
+		uLink.NetworkView scores = uLink.NetworkView.Get(NetworkPlayersManager.instance);
+		uLink.NetworkView.Get(NetworkGameManager.instance).RPC("SetWinKills", uLink.RPCMode.All, 3);
+		scores.RPC("AddNewPlayer", uLink.RPCMode.All, new uLink.NetworkPlayer(1), "Bob", "Bob", 2);
+		uLink.Wire.Later(() => scores.RPC("UpdateScores", uLink.RPCMode.All, "Bob", 3, 1));
+		Host.Run(0.1f);
+		Assert.AreEqual(MenuStateController.MenuState.Debrief, State);
+		Assert.IsTrue(Shows("label", "Badling Bob is the winner!"));
+		Assert.IsTrue(Shows("label", "Bob - K3/D1 Badomiter: Badling"));
+		Assert.IsTrue(Shows("label", "Ann - K0/D0 Badomiter: Boring"));
+		Do("wait 10");
+		Assert.AreEqual(MenuStateController.MenuState.MainMenu, State);
+	}
+
+	[Test]
+	public void ChatLinesReachTheChatAndTheOldestGo()
+	{
+		HostMatch(0);
+		NetworkChatManager chat = NetworkChatManager.instance;
+		int before = chat.chats.Count;
+		Do("key Return", "type 0 hello", "key Return");
+		Assert.AreEqual("Ann: hello", chat.chats.Last().text);
+		chat.AddChat("Ann", "");
+		Assert.AreEqual(before + 1, chat.chats.Count, "empty text sends nothing");
+		for (int i = 0; i < 12; i++) chat.AddChat("Ann", "line " + i);
+		Host.Run(0.2f);
+		Assert.AreEqual(10, chat.chats.Count);
+		Assert.AreEqual("Ann: line 11", chat.chats.Last().text);
+		Assert.AreEqual("Ann: line 2", chat.chats.First().text);
+	}
+
+	[Test]
+	public void TheInGameMenuContinuesOrLeaves()
+	{
+		HostMatch(0);
+		Do("key Escape");
+		Assert.AreEqual(MenuStateController.MenuState.InGameMenu, State);
+		Do("click Continue");
+		Assert.AreEqual(MenuStateController.MenuState.None, State);
+		Do("key Escape", "click Quit");
+		Assert.AreEqual(MenuStateController.MenuState.MainMenu, State);
+		Assert.IsFalse(uLink.Network.isServer);
+	}
+
+	[Test]
+	public void SpectatorCamerasWrapAround()
+	{
+		HostMatch(0);
+		LevelCameras cameras = LevelCameras.instance;
+		Assert.AreEqual(3, cameras.cams.Count);
+		Do("key KeypadMinus");
+		Assert.AreEqual(2, cameras.camIndex);
+		Do("key KeypadPlus");
+		Assert.AreEqual(0, cameras.camIndex);
+		Assert.IsTrue(Status.cam.activeSelf);
+	}
+}
