@@ -14,13 +14,11 @@ public class GoogleUniversalAnalytics : MonoBehaviour
 
 public class Forcefield : MonoBehaviour
 {
-	public bool shieldActive;
+	[RPC]
+	void ActivateShield() { }
 
 	[RPC]
-	void ActivateShield() { shieldActive = true; }
-
-	[RPC]
-	void DeactivateShield() { shieldActive = false; }
+	void DeactivateShield() { }
 }
 
 public class CollisionInfo
@@ -30,8 +28,7 @@ public class CollisionInfo
 
 public class EffectSettings : MonoBehaviour
 {
-	public int collisions;
-	public void OnCollisionHandler(CollisionInfo info) { collisions++; }
+	public void OnCollisionHandler(CollisionInfo info) { }
 }
 
 public class glareFxClassic : MonoBehaviour

@@ -5,7 +5,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Camera : Behaviour
 	{
@@ -66,7 +65,7 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class SphereCollider : Collider { public float radius = 0.5f; }
+	public class SphereCollider : Collider { }
 	public class BoxCollider : Collider { }
 
 	public struct ContactPoint
@@ -118,7 +117,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public void RecalculateBounds() { }
 	}
 
 	public class MeshFilter : Component
@@ -158,10 +156,5 @@ namespace UnityEngine
 	{
 		public bool isPlaying;
 		public bool Play() { isPlaying = true; return true; }
-	}
-
-	public class Light : Behaviour
-	{
-		public float intensity = 1f;
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public HideFlags hideFlags;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return id; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -112,12 +111,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (GameObject g in SelfAndChildren(false).ToList()) any |= Host.Send(g, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -141,7 +134,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 	}
 
 	public class Component : Object
@@ -161,7 +153,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
 
 		public AudioSource audio { get { return owner.audio; } }
 		public Camera camera { get { return owner.camera; } }
@@ -170,7 +161,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return owner.renderer; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 		public Animation animation { get { return owner.animation; } }
-		public Light light { get { return owner.light; } }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -282,7 +272,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(c => c.behaviour == this && c.routine == routine); }

@@ -34,7 +34,6 @@ namespace uLink
 		public void WriteBoolean(bool value) { Write(value); }
 		public void WriteInt32(int value) { Write(value); }
 		public void WriteInt64(long value) { Write(value); }
-		public void WriteSingle(float value) { Write(value); }
 		public void WriteDouble(double value) { Write(value); }
 		public void WriteString(string value) { Write(value); }
 		public void WriteDateTime(DateTime value) { Write(value); }
@@ -43,7 +42,6 @@ namespace uLink
 		public bool ReadBoolean() { return Read<bool>(); }
 		public int ReadInt32() { return Read<int>(); }
 		public long ReadInt64() { return Read<long>(); }
-		public float ReadSingle() { return Read<float>(); }
 		public double ReadDouble() { return Read<double>(); }
 		public string ReadString() { return Read<string>(); }
 		public DateTime ReadDateTime() { return Read<DateTime>(); }
@@ -178,17 +176,20 @@ namespace uLink
 		public BitStream(byte[] data, bool isTypeSafe) : base(data, isTypeSafe) { }
 	}
 
-	public static class BitStreamCodec
+	// The codec registry of one kind of stream (uLink's, uGameDB's).
+	public abstract class BitStreamCodecBase<TStream> where TStream : BitStreamBase<TStream>
 	{
-		public delegate object Deserializer(BitStream stream, params object[] codecOptions);
-		public delegate void Serializer(BitStream stream, object value, params object[] codecOptions);
+		public delegate object Deserializer(TStream stream, params object[] codecOptions);
+		public delegate void Serializer(TStream stream, object value, params object[] codecOptions);
 
 		public static void Add<T>(Deserializer deserializer, Serializer serializer)
 		{
-			BitStream.AddCodec(typeof(T), s => deserializer(s), (s, v) => serializer(s, v));
+			BitStreamBase<TStream>.AddCodec(typeof(T), s => deserializer(s), (s, v) => serializer(s, v));
 		}
 
 		// Arrays of every type go through the element's codec, so this registers the type alone.
 		public static void AddAndMakeArray<T>(Deserializer deserializer, Serializer serializer) { Add<T>(deserializer, serializer); }
 	}
+
+	public sealed class BitStreamCodec : BitStreamCodecBase<BitStream> { }
 }

@@ -41,13 +41,11 @@ namespace uLink
 	public struct NetworkMessageInfo
 	{
 		public NetworkPlayer sender;
-		public double timestamp;
-		public NetworkView networkView;
 	}
 
 	public class HostData
 	{
-		public string gameType, gameName, comment, gameMode, gameLevel;
+		public string gameType, gameName, gameLevel;
 		public int connectedPlayers, playerLimit, ping;
 		internal NetworkPlayer server;
 	}
@@ -84,7 +82,7 @@ namespace uLink
 
 		void Deliver(string rpcName, object[] args)
 		{
-			NetworkMessageInfo info = new NetworkMessageInfo { sender = Network.player, timestamp = Network.time, networkView = this };
+			NetworkMessageInfo info = new NetworkMessageInfo { sender = Network.player };
 			foreach (UnityEngine.MonoBehaviour target in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
 				foreach (MethodInfo m in Wire.Methods(target.GetType(), rpcName))
 				{
@@ -155,7 +153,6 @@ namespace uLink
 		static int nextViewID;
 		internal static int port;
 		public static bool isServer;
-		public static bool isClient;
 		public static NetworkPlayer player = NetworkPlayer.unassigned;
 		public static string incomingPassword = "";
 		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
@@ -179,17 +176,11 @@ namespace uLink
 
 		public static void Disconnect()
 		{
-			if (isServer)
-			{
-				isServer = false;
-				player = NetworkPlayer.unassigned;
-				Wire.Later(() => Host.SendToAll("uLink_OnServerUninitialized"));
-			}
-			else if (isClient)
-			{
-				isClient = false;
-				Wire.Later(() => Host.SendToAll("uLink_OnDisconnectedFromServer", NetworkDisconnection.Disconnected));
-			}
+			// Only a server runs here: no Connect ever succeeds.
+			if (!isServer) return;
+			isServer = false;
+			player = NetworkPlayer.unassigned;
+			Wire.Later(() => Host.SendToAll("uLink_OnServerUninitialized"));
 		}
 
 		public static NetworkViewID AllocateViewID() { return new NetworkViewID(++nextViewID, player); }
@@ -197,8 +188,6 @@ namespace uLink
 		public static void RemoveRPCs(NetworkPlayer target) { }
 		public static void DestroyPlayerObjects(NetworkPlayer target) { }
 	}
-
-	public enum NetworkDisconnection { LostConnection, Disconnected }
 
 	// The master server's list, kept in this process.
 	public static class MasterServer
@@ -209,7 +198,7 @@ namespace uLink
 		public static void RegisterHost(string gameType, string gameName, string comment, string gameMode, string level)
 		{
 			UnregisterHost();
-			hosts.Add(new HostData { gameType = gameType, gameName = gameName, comment = comment, gameMode = gameMode, gameLevel = level, connectedPlayers = 1, playerLimit = 6, server = Network.player });
+			hosts.Add(new HostData { gameType = gameType, gameName = gameName, gameLevel = level, connectedPlayers = 1, playerLimit = 6, server = Network.player });
 			Wire.Later(() => Host.SendToAll("uLink_OnMasterServerEvent", MasterServerEvent.RegistrationSucceeded));
 		}
 
