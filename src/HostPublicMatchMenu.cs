@@ -64,7 +64,7 @@ public class HostPublicMatchMenu : MenuBase {
 		NetworkGameManager.instance.wantedMapName = serverData.mapName;
 		gameObject.GetComponent<NetworkConnectionManager>().StartServer(serverData);
 		gameObject.GetComponent<MenuStateController>().ChangeState(MenuStateController.MenuState.LoadingMap);
-		uLink.NetworkView.Get(NetworkGameManager.instance).RPC("SetWinKills", uLink.RPCMode.OthersBuffered, kills);
+		uLink.NetworkView.Get(NetworkGameManager.instance).RPC("SetWinKills", uLink.RPCMode.AllBuffered, kills);
 		Debug.Log("Kills needed: "+kills);
 	}
 	void QuitButton()

@@ -37,7 +37,7 @@ public class MatchTests : PlayerTest
 		Assert.AreSame(Camera.main.gameObject, Status.cam);
 		Assert.AreSame(ship.transform, Camera.main.transform.parent);
 		Assert.IsNotNull(GameObject.Find("StartGame").GetComponent<InGameHUD>());
-		Assert.IsTrue(Shows("label", "<color=#ffffffa0>Players: (Kills: 0)</color>"));
+		Assert.IsTrue(Shows("label", "<color=#ffffffa0>Players: (Kills: 12)</color>"));
 	}
 
 	[Test]
@@ -180,13 +180,15 @@ public class MatchTests : PlayerTest
 	{
 		HostMatch(0);
 		uLink.NetworkView scores = uLink.NetworkView.Get(NetworkPlayersManager.instance);
-		uLink.NetworkView.Get(NetworkGameManager.instance).RPC("SetWinKills", uLink.RPCMode.All, 3);
 		scores.RPC("AddNewPlayer", uLink.RPCMode.All, new uLink.NetworkPlayer(1), "Bob", "Bob", 2);
-		uLink.Wire.Later(() => scores.RPC("UpdateScores", uLink.RPCMode.All, "Bob", 3, 1));
+		uLink.Wire.Later(() => scores.RPC("UpdateScores", uLink.RPCMode.All, "Bob", 11, 1));
+		Host.Frame();
+		Assert.AreEqual(MenuStateController.MenuState.None, State, "11 of the host's 12 kills");
+		uLink.Wire.Later(() => scores.RPC("UpdateScores", uLink.RPCMode.All, "Bob", 12, 1));
 		Host.Run(0.1f);
 		Assert.AreEqual(MenuStateController.MenuState.Debrief, State);
-		Assert.IsTrue(Shows("label", "Badling Bob is the winner!"));
-		Assert.IsTrue(Shows("label", "Bob - K3/D1 Badomiter: Badling"));
+		Assert.IsTrue(Shows("label", "Bad to the Bone Bob is the winner!"));
+		Assert.IsTrue(Shows("label", "Bob - K12/D1 Badomiter: Bad to the Bone"));
 		Assert.IsTrue(Shows("label", "Ann - K0/D0 Badomiter: Boring"));
 		Do("wait 10");
 		Assert.AreEqual(MenuStateController.MenuState.MainMenu, State);

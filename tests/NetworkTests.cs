@@ -28,6 +28,7 @@ public class NetworkTests : PlayerTest
 		Assert.AreEqual("Arena", Hosts("BattleArenaDrones").Single().gameName);
 		Assert.AreEqual("Arena", PlayerPrefs.GetString("GameName"));
 		Assert.AreEqual(int.MaxValue, PlayerPrefs.GetInt("GameKills"), "0 kills means no limit");
+		Assert.AreEqual(int.MaxValue, NetworkGameManager.instance.winKills);
 		Assert.IsTrue(NetworkPlayersManager.instance.networkPlayers.ContainsKey("Ann"));
 		Assert.AreEqual("system: Ann has joined", NetworkChatManager.instance.chats.Single().text);
 		Assert.AreEqual(MenuStateController.MenuState.LoadingMap, State);
