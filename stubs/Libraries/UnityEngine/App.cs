@@ -50,6 +50,7 @@ namespace UnityEngine
 
 		static void Set(string key, string value)
 		{
+			if (Get(key) == value) return;
 			Values[key] = value;
 			if (file != null) File.WriteAllLines(file, values.Select(p => p.Key + "\t" + p.Value));
 		}

@@ -84,13 +84,7 @@ namespace uLink
 		{
 			NetworkMessageInfo info = new NetworkMessageInfo { sender = Network.player };
 			foreach (UnityEngine.MonoBehaviour target in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
-				foreach (MethodInfo m in Wire.Methods(target.GetType(), rpcName))
-				{
-					object[] received = Wire.Carry(m, args, info);
-					if (received == null) continue;
-					Host.Invoke(target, m, received);
-					return;
-				}
+				if (Wire.Call(target, rpcName, args, info)) return;
 			Debug.LogError("RPC " + rpcName + " with " + args.Length + " arguments fits no method on " + gameObject.name);
 		}
 	}
@@ -98,16 +92,22 @@ namespace uLink
 	// Sends arguments through the codecs, as a call over the wire does, and reads them as the method's parameters.
 	public static class Wire
 	{
-		// The methods of that name, marked [RPC] unless any method will do.
-		public static IEnumerable<MethodInfo> Methods(Type type, string name, bool rpcOnly = true)
+		// Calls the first method of that name (marked [RPC] unless any method will do) that the arguments fit,
+		// as they arrive over the wire; false when none fits. An exception in it is logged.
+		public static bool Call(object target, string name, object[] args, object info, bool rpcOnly = true)
 		{
-			for (Type t = type; t != null; t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-					if (m.Name == name && (!rpcOnly || m.IsDefined(typeof(RPC), true))) yield return m;
+			foreach (MethodInfo m in Host.Methods(target.GetType(), name).Where(m => !rpcOnly || m.IsDefined(typeof(RPC), true)))
+			{
+				object[] received = Carry(m, args, info);
+				if (received == null) continue;
+				Host.Invoke(target, m, received);
+				return true;
+			}
+			return false;
 		}
 
 		// The arguments as the method receives them, or null when they do not fit its parameters.
-		public static object[] Carry(MethodInfo method, object[] args, object info)
+		static object[] Carry(MethodInfo method, object[] args, object info)
 		{
 			ParameterInfo[] parameters = method.GetParameters();
 			bool withInfo = parameters.Length > 0 && info != null && parameters[parameters.Length - 1].ParameterType == info.GetType();

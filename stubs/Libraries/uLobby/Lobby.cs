@@ -66,9 +66,7 @@ namespace uLobby
 		public static void RPC(string rpcName, LobbyPeer target, params object[] args)
 		{
 			if (!connected) { Debug.LogError("Lobby.RPC " + rpcName + ": not connected"); return; }
-			MethodInfo method = Wire.Methods(server.GetType(), rpcName, false).FirstOrDefault(m => Wire.Carry(m, args, null) != null);
-			if (method == null) { Debug.LogError("Lobby.RPC " + rpcName + " fits no method of the lobby"); return; }
-			method.Invoke(server, Wire.Carry(method, args, null));
+			if (!Wire.Call(server, rpcName, args, null, false)) Debug.LogError("Lobby.RPC " + rpcName + " fits no method of the lobby");
 		}
 
 		// Destroyed components hear nothing.
@@ -85,15 +83,7 @@ namespace uLobby
 
 		internal static void Deliver(string rpcName, object[] args)
 		{
-			foreach (object listener in Live())
-				foreach (MethodInfo m in Wire.Methods(listener.GetType(), rpcName))
-				{
-					object[] received = Wire.Carry(m, args, null);
-					if (received == null) continue;
-					try { m.Invoke(listener, received); }
-					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-					break;
-				}
+			foreach (object listener in Live()) Wire.Call(listener, rpcName, args, null);
 		}
 	}
 
