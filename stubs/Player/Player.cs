@@ -1,13 +1,16 @@
 // Stand-in for the Unity player, the host program: it creates the first scene's object (StartGame), registers
-// the stand-in lobby server, points WWW, PlayerPrefs and dataPath at folders of its own, runs frames and reads
-// the typed commands of ../shared/DESIGN.md from standard input, printing the screen after each.
+// the stand-in lobby server, points WWW, PlayerPrefs and dataPath at folders of its own and the master list at the
+// shared folder (DRONE_ARENA_SHARED, else the data folder), runs frames in real time and reads the typed commands
+// of ../shared/DESIGN.md from standard input on the side, printing the screen after each.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 public static class Player
@@ -18,10 +21,12 @@ public static class Player
 	// Starts the game as the player does; each call is a fresh start, as a new process would be.
 	public static GameObject Boot(string wwwRoot, string prefsFile, string dataPath)
 	{
+		uLink.Network.Disconnect();
 		RestoreStatics();
 		Application.wwwRoot = wwwRoot;
 		PlayerPrefs.file = prefsFile;
 		Application.dataPath = dataPath;
+		uLink.MasterServer.folder = Environment.GetEnvironmentVariable("DRONE_ARENA_SHARED") ?? dataPath;
 		uLobby.Lobby.server = new LobbyService();
 		GameObject start = new GameObject("StartGame");
 		start.AddComponent<StartGame>();
@@ -87,11 +92,20 @@ public static class Player
 		string data = Path.Combine(Path.GetTempPath(), "drone-arena-player");
 		Directory.CreateDirectory(data);
 		Boot(Path.Combine(home, "www"), Path.Combine(data, "prefs.txt"), data);
+		Host.realTime = true;
 		Host.Run(1f);
 		Console.WriteLine(Screen());
-		string line;
-		while (!Host.quitRequested && (line = Console.ReadLine()) != null)
+		BlockingCollection<string> typed = new BlockingCollection<string>();
+		new Thread(() =>
 		{
+			string read;
+			while ((read = Console.ReadLine()) != null) typed.Add(read);
+			typed.CompleteAdding();
+		}) { IsBackground = true }.Start();
+		while (!Host.quitRequested && !typed.IsCompleted)
+		{
+			string line;
+			if (!typed.TryTake(out line)) { Host.Frame(); continue; }
 			Console.WriteLine("> " + line);
 			if (!Command(line)) Console.WriteLine("nothing to act on: " + line);
 			Console.WriteLine(Screen());

@@ -1,0 +1,29 @@
+using System.Linq;
+using NUnit.Framework;
+
+public class TwoPlayerTests : PlayerTest
+{
+	static string[] RegisterAndLogIn(string handle)
+	{
+		string email = handle + "@x.org";
+		return new[] { "click Register", "type 0 " + handle, "type 1 " + email, "type 2 " + email, "type 3 pw", "type 4 pw", "click Register",
+			"type 0 " + email, "type 1 pw", "click Login", "wait 1" };
+	}
+
+	bool Chat(string text) { return NetworkChatManager.instance.chats.Any(c => c.text == text); }
+
+	[Test]
+	public void AnotherPlayerJoinsAHostedMatchAndLeaves()
+	{
+		RegisterAndLogIn();
+		Do("click Public Match", "click Host Server", "type 0 Arena", "click Create Game");
+		using (OtherPlayer bob = new OtherPlayer(folder, RegisterAndLogIn("Bob").Concat(new[] { "click Public Match", "click Arena BattleArenaDrones SpaceStationLevel 1/6 0" }).ToArray()))
+		{
+			bob.Until(() => Chat("system: Bob has joined") && NetworkPlayersManager.instance.networkPlayers.ContainsKey("Bob"), "joined");
+			CollectionAssert.AreEquivalent(new[] { "Ann", "Bob" }, NetworkPlayersManager.instance.playerGUIDs);
+			Assert.IsTrue(bob.Printed("Server Joined"));
+			bob.Type("quit");
+			bob.Until(() => Chat("system: Bob has left."), "left");
+		}
+	}
+}
