@@ -26,4 +26,19 @@ public class TwoPlayerTests : PlayerTest
 			bob.Until(() => Chat("system: Bob has left."), "left");
 		}
 	}
+
+	[Test]
+	public void TwoPlayersInATournamentQueueArePairedIntoItsGame()
+	{
+		RegisterAndLogIn();
+		string[] queue = { "click Tournaments", "wait 1", "click spring.png", "click Join Queue" };
+		Do(queue);
+		using (OtherPlayer bob = new OtherPlayer(folder, RegisterAndLogIn("Bob").Concat(queue).Concat(new[] { "wait 60" }).ToArray()))
+		{
+			bob.Until(() => Lobby.calls.Contains("IJoinedTournamentGame Spring Cup") && bob.Printed("Starting game"), "started");
+			Assert.IsTrue(Lobby.calls.Contains("IStartedATournamentGame Spring Cup"), "the one waiting hosts");
+			Assert.AreEqual(MenuStateController.MenuState.None, State);
+			Assert.AreEqual(10, NetworkGameManager.instance.winKills);
+		}
+	}
 }

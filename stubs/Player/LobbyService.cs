@@ -1,8 +1,10 @@
 // Stand-in for the game's lobby server (the account and data service that uLobby talks to), in memory:
 // accounts keyed by email, each with a handle and a PlayerModel of two bays; a small item catalog; two
-// tournaments, one running now (its logo is a blank placeholder under www/); and the tournament queue.
+// tournaments, one running now (its logo is a blank placeholder under www/); and the tournament queue, which pairs
+// the players of this machine through the shared folder of the master list.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using uLobby;
 using WelteVia;
@@ -92,10 +94,41 @@ public class LobbyService : LobbyServer
 
 	void GetTournament(string name) { Reply("SetTournament", name, tournaments[name]); }
 
+	// A tournament's queue is a folder with a file for each waiting process. A newcomer takes the first one waiting
+	// whose process still runs: that one hosts the game (StartTournamentGame), the newcomer joins it
+	// (JoinTournamentGame) under the same name. With none waiting, the newcomer waits.
 	void JoinTournamentQueue(string name)
 	{
 		calls.Add("JoinTournamentQueue " + name);
 		Reply("InTournamentQueue", name);
+		string queue = Directory.CreateDirectory(Path.Combine(uLink.MasterServer.folder, "queue", name)).FullName;
+		string me = Environment.ProcessId.ToString();
+		foreach (string waiting in Directory.GetFiles(queue).Where(f => Path.GetFileName(f).All(char.IsDigit) && Path.GetFileName(f) != me))
+		{
+			if (!uLink.MasterServer.Running(int.Parse(Path.GetFileName(waiting)))) { File.Delete(waiting); continue; }
+			try
+			{
+				File.Move(waiting, waiting + ".paired");
+			}
+			catch (FileNotFoundException)
+			{
+				continue; // another newcomer took it
+			}
+			Reply("JoinTournamentGame", name + " " + Path.GetFileName(waiting));
+			return;
+		}
+		File.WriteAllText(Path.Combine(queue, me), "");
+		AwaitPairing(Path.Combine(queue, me), name + " " + me);
+	}
+
+	// Looks each frame whether a newcomer took this process out of the queue.
+	void AwaitPairing(string waiting, string gameName)
+	{
+		uLink.Wire.Later(() =>
+		{
+			if (File.Exists(waiting + ".paired")) { File.Delete(waiting + ".paired"); Reply("StartTournamentGame", gameName); }
+			else if (File.Exists(waiting)) AwaitPairing(waiting, gameName);
+		});
 	}
 
 	void IKilledSomeone(string tournament) { calls.Add("IKilledSomeone " + tournament); }
