@@ -11,7 +11,7 @@ public class StartGame : MonoBehaviour
 		gameObject.AddComponent<NetworkGameManager>();
 		gameObject.AddComponent<NetworkConnectionManager>();
 		gameObject.AddComponent<NetworkChatManager>();
-		gameObject.AddComponent<MusicController>().musicTracks = new AudioClip[0];
+		gameObject.AddComponent<MusicController>().musicTracks = new AudioClip[] { new AudioClip(), new AudioClip() };
 		gameObject.AddComponent<ServerLobbyConnect>();
 		gameObject.AddComponent<DataCache>();
 	}

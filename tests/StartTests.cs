@@ -73,4 +73,18 @@ public class StartTests : PlayerTest
 		Assert.AreEqual(1, shots.Length);
 		Assert.AreEqual(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(shots[0])[..4]);
 	}
+
+	[Test]
+	public void EachStartPlaysTheNextMusicTrack()
+	{
+		MusicController music = MenuStateController.instance.GetComponent<MusicController>();
+		Assert.AreEqual(2, music.musicTracks.Length);
+		Assert.AreSame(music.musicTracks[0], music.audio.clip);
+		Assert.IsTrue(music.audio.isPlaying);
+		Assert.AreEqual(0, PlayerPrefs.GetInt("NextMusicTrack"));
+		Boot(Path.Combine(Player.home, "www"));
+		music = MenuStateController.instance.GetComponent<MusicController>();
+		Assert.AreSame(music.musicTracks[1], music.audio.clip);
+		Assert.AreEqual(1, PlayerPrefs.GetInt("NextMusicTrack"));
+	}
 }
