@@ -35,15 +35,19 @@ public abstract class PlayerTest
 
 	protected LobbyService Lobby { get { return (LobbyService)uLobby.Lobby.server; } }
 
-	protected void Register(string handle, string email, string password)
+	protected static string[] Registering(string handle, string email, string password)
 	{
-		Do("click Register", "type 0 " + handle, "type 1 " + email, "type 2 " + email, "type 3 " + password, "type 4 " + password, "click Register");
+		return new[] { "click Register", "type 0 " + handle, "type 1 " + email, "type 2 " + email, "type 3 " + password, "type 4 " + password, "click Register" };
 	}
 
-	protected void LogIn(string email, string password)
+	protected static string[] LoggingIn(string email, string password)
 	{
-		Do("type 0 " + email, "type 1 " + password, "click Login", "wait 1");
+		return new[] { "type 0 " + email, "type 1 " + password, "click Login", "wait 1" };
 	}
+
+	protected void Register(string handle, string email, string password) { Do(Registering(handle, email, password)); }
+
+	protected void LogIn(string email, string password) { Do(LoggingIn(email, password)); }
 
 	protected void RegisterAndLogIn()
 	{

@@ -3,12 +3,7 @@ using NUnit.Framework;
 
 public class TwoPlayerTests : PlayerTest
 {
-	static string[] RegisterAndLogIn(string handle)
-	{
-		string email = handle + "@x.org";
-		return new[] { "click Register", "type 0 " + handle, "type 1 " + email, "type 2 " + email, "type 3 pw", "type 4 pw", "click Register",
-			"type 0 " + email, "type 1 pw", "click Login", "wait 1" };
-	}
+	static readonly string[] bobLogsIn = Registering("Bob", "b@x.org", "pw").Concat(LoggingIn("b@x.org", "pw")).ToArray();
 
 	bool Chat(string text) { return NetworkChatManager.instance.chats.Any(c => c.text == text); }
 
@@ -17,7 +12,7 @@ public class TwoPlayerTests : PlayerTest
 	{
 		RegisterAndLogIn();
 		Do("click Public Match", "click Host Server", "type 0 Arena", "click Create Game");
-		using (OtherPlayer bob = new OtherPlayer(folder, RegisterAndLogIn("Bob").Concat(new[] { "click Public Match", "click Arena BattleArenaDrones SpaceStationLevel 1/6 0" }).ToArray()))
+		using (OtherPlayer bob = new OtherPlayer(folder, bobLogsIn.Concat(new[] { "click Public Match", "click Arena BattleArenaDrones SpaceStationLevel 1/6 0" }).ToArray()))
 		{
 			bob.Until(() => Chat("system: Bob has joined") && NetworkPlayersManager.instance.networkPlayers.ContainsKey("Bob"), "joined");
 			CollectionAssert.AreEquivalent(new[] { "Ann", "Bob" }, NetworkPlayersManager.instance.playerGUIDs);
@@ -33,7 +28,7 @@ public class TwoPlayerTests : PlayerTest
 		RegisterAndLogIn();
 		string[] queue = { "click Tournaments", "wait 1", "click spring.png", "click Join Queue" };
 		Do(queue);
-		using (OtherPlayer bob = new OtherPlayer(folder, RegisterAndLogIn("Bob").Concat(queue).Concat(new[] { "wait 60" }).ToArray()))
+		using (OtherPlayer bob = new OtherPlayer(folder, bobLogsIn.Concat(queue).Concat(new[] { "wait 60" }).ToArray()))
 		{
 			bob.Until(() => Lobby.calls.Contains("IJoinedTournamentGame Spring Cup") && bob.Printed("Starting game"), "started");
 			Assert.IsTrue(Lobby.calls.Contains("IStartedATournamentGame Spring Cup"), "the one waiting hosts");

@@ -18,7 +18,8 @@ public static class Player
 	public static readonly string home = AppContext.BaseDirectory;
 	static Dictionary<FieldInfo, object> initial;
 
-	// Starts the game as the player does; each call is a fresh start, as a new process would be.
+	// Starts the game as the player does; each call is a fresh start, as a new process would be (the last one's
+	// network links end).
 	public static GameObject Boot(string wwwRoot, string prefsFile, string dataPath)
 	{
 		uLink.Network.Disconnect();
