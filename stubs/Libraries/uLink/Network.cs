@@ -2,7 +2,8 @@
 // MasterServer and HostData. Each process is one peer; peers on this machine talk over TCP on the loopback:
 // InitializeServer listens, Connect reaches a host of the master list, and RPCs go where their mode sends them, their
 // arguments through the codecs as on the wire, a view named by its view ID or, while that is unassigned, by its
-// GameObject's name. A server keeps the buffered RPCs for later clients. What comes over the wire arrives on a later
+// GameObject's name. A server keeps the buffered RPCs for later clients. Connect gives no password, so a server with
+// an incomingPassword refuses every client, which then fails to connect. What comes over the wire arrives on a later
 // frame. A peer alone runs what its mode gives it and fails to connect while it is itself the server.
 using System;
 using System.Collections.Concurrent;
@@ -259,6 +260,8 @@ namespace uLink
 	public static class Network
 	{
 		static int nextViewID, nextPlayerID;
+		// The player limit that InitializeServer was given; the game's 6 before that.
+		internal static int playerLimit = 6;
 		internal static int port;
 		public static bool isServer;
 		public static NetworkPlayer player = NetworkPlayer.unassigned;
@@ -287,6 +290,7 @@ namespace uLink
 				Pump();
 			}
 			isServer = true;
+			playerLimit = maximumConnections;
 			player = NetworkPlayer.server;
 			Wire.Later(() => Host.SendToAll("uLink_OnServerInitialized"));
 			return NetworkConnectionError.NoError;
@@ -322,14 +326,15 @@ namespace uLink
 			}
 		}
 
-		// A new client gets its player, then the buffered RPCs.
+		// A new client gets its player, then the buffered RPCs; a server with a password refuses it.
 		static void Accepted(TcpListener accepting, TcpClient tcp)
 		{
-			if (accepting != listener) { tcp.Close(); return; }
+			if (accepting != listener || !string.IsNullOrEmpty(incomingPassword)) { tcp.Close(); return; }
 			Link link = new Link(tcp, new NetworkPlayer(++nextPlayerID));
 			links.Add(link);
 			link.Send(new Message { target = link.player.id });
 			foreach (Message m in buffered) link.Send(m);
+			MasterServer.Write();
 			Host.SendToAll("uLink_OnPlayerConnected", link.player);
 		}
 
@@ -374,9 +379,11 @@ namespace uLink
 		internal static void Lost(Link link)
 		{
 			if (!links.Remove(link)) return;
-			if (isServer) { Host.SendToAll("uLink_OnPlayerDisconnected", link.player); return; }
+			if (isServer) { MasterServer.Write(); Host.SendToAll("uLink_OnPlayerDisconnected", link.player); return; }
+			bool welcomed = player != NetworkPlayer.unassigned;
 			player = NetworkPlayer.unassigned;
-			Host.SendToAll("uLink_OnDisconnectedFromServer");
+			if (welcomed) Host.SendToAll("uLink_OnDisconnectedFromServer");
+			else Host.SendToAll("uLink_OnFailedToConnect", NetworkConnectionError.ConnectionFailed);
 		}
 
 		public static void Disconnect()
@@ -432,24 +439,38 @@ namespace uLink
 	}
 
 	// The master server's list, shared by this machine's players: a file for each hosting process in a folder, the
-	// host program's setting. A process that has ended is no longer listed.
+	// host program's setting, with the players in its match of the moment. A process that has ended is no longer
+	// listed.
 	public static class MasterServer
 	{
 		public static string folder;
 		static HostData[] received = new HostData[0];
+		static string[] registered;
 
 		static string Hosts { get { return Path.Combine(folder, "hosts"); } }
 		static string Entry { get { return Path.Combine(Hosts, Environment.ProcessId + ".txt"); } }
 
 		public static void RegisterHost(string gameType, string gameName, string comment, string gameMode, string level)
 		{
-			Directory.CreateDirectory(Hosts);
-			File.WriteAllLines(Entry + ".new", new[] { gameType, gameName, level, Network.port.ToString() });
-			File.Move(Entry + ".new", Entry, true);
+			registered = new[] { gameType, gameName, level };
+			Write();
 			Wire.Later(() => Host.SendToAll("uLink_OnMasterServerEvent", MasterServerEvent.RegistrationSucceeded));
 		}
 
-		public static void UnregisterHost() { if (File.Exists(Entry)) File.Delete(Entry); }
+		// Writes the registered host's entry: its game, port, players (the host and its clients) and player limit.
+		internal static void Write()
+		{
+			if (registered == null) return;
+			Directory.CreateDirectory(Hosts);
+			File.WriteAllLines(Entry + ".new", registered.Concat(new[] { Network.port, 1 + Network.connections.Length, Network.playerLimit }.Select(i => i.ToString())));
+			File.Move(Entry + ".new", Entry, true);
+		}
+
+		public static void UnregisterHost()
+		{
+			registered = null;
+			if (File.Exists(Entry)) File.Delete(Entry);
+		}
 
 		public static void RequestHostList(string gameType)
 		{
@@ -459,7 +480,7 @@ namespace uLink
 				if (!Running(int.Parse(Path.GetFileNameWithoutExtension(file)))) { File.Delete(file); continue; }
 				string[] entry = File.ReadAllLines(file);
 				if (entry[0] == gameType)
-					found.Add(new HostData { gameType = entry[0], gameName = entry[1], gameLevel = entry[2], port = int.Parse(entry[3]), connectedPlayers = 1, playerLimit = 6 });
+					found.Add(new HostData { gameType = entry[0], gameName = entry[1], gameLevel = entry[2], port = int.Parse(entry[3]), connectedPlayers = int.Parse(entry[4]), playerLimit = int.Parse(entry[5]) });
 			}
 			Wire.Later(() =>
 			{
