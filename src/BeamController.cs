@@ -26,14 +26,14 @@ public class BeamController : MonoBehaviour {
 		Ray ray = new Ray (gameObject.transform.position, gameObject.transform.forward);
 		Vector3 rayFar = ray.GetPoint (100);
 		if (Physics.Raycast (ray, out hit)) {
-			line.SetPosition (0, transform.TransformPoint (gameObject.transform.localPosition));
+			line.SetPosition (0, gameObject.transform.position);
 			line.SetPosition (1, hit.point);
 			// Make beam damage object hit
 			hit.collider.gameObject.SendMessage ("DamageType", 0, SendMessageOptions.DontRequireReceiver);
 			hit.collider.gameObject.SendMessage ("DamageFrom", this.gameObject.name, SendMessageOptions.DontRequireReceiver);
 			hit.collider.gameObject.SendMessage ("DamageValue", this.damage, SendMessageOptions.DontRequireReceiver);
 		} else {
-			line.SetPosition (0, transform.TransformPoint (gameObject.transform.localPosition));
+			line.SetPosition (0, gameObject.transform.position);
 			line.SetPosition (1, rayFar);
 		}
 	}

@@ -26,18 +26,18 @@ public class CinputDefaults : MonoBehaviour {
 		cInput.SetKey("Strafe Right", Keys.D, "Joy1 Axis 1+");
 		cInput.SetKey("Forward", Keys.W, "Joy1 Axis 2-");
 		cInput.SetKey("Reverse", Keys.S, "Joy1 Axis 2+");
-		cInput.SetKey("Speed Boost", Keys.LeftShift, "Joy1 Axis 2+");
+		cInput.SetKey("Speed Boost", Keys.LeftShift, "Joystick1Button0");
 		
-		cInput.SetKey("Roll Anticlockwise", Keys.Q, "Joy1 Axis 2+");
-		cInput.SetKey("Roll Clockwise", Keys.E, "Joy1 Axis 2+");
-		cInput.SetKey("Ascend", Keys.F, "Joy1 Axis 2+");
-		cInput.SetKey("Descend", Keys.V, "Joy1 Axis 2+");
+		cInput.SetKey("Roll Anticlockwise", Keys.Q, "Joystick1Button1");
+		cInput.SetKey("Roll Clockwise", Keys.E, "Joystick1Button2");
+		cInput.SetKey("Ascend", Keys.F, "Joystick1Button3");
+		cInput.SetKey("Descend", Keys.V, "Joystick1Button4");
 		
-		cInput.SetKey("Fire Left Weapon", Keys.Mouse0, "Joy1 Axis 2+");
-		cInput.SetKey("Fire Right Weapon", Keys.Mouse1, "Joy1 Axis 2+");
-		cInput.SetKey("Activate Special Ability", Keys.Space, "Joy1 Axis 2+");
-		cInput.SetKey("Reload", Keys.R, "Joy1 Axis 2+");
-		// Menu is the one entry whose secondary input is a joystick button rather than an axis.
+		cInput.SetKey("Fire Left Weapon", Keys.Mouse0, "Joystick1Button5");
+		cInput.SetKey("Fire Right Weapon", Keys.Mouse1, "Joystick1Button6");
+		cInput.SetKey("Activate Special Ability", Keys.Space, "Joystick1Button7");
+		cInput.SetKey("Reload", Keys.R, "Joystick1Button8");
+		// From Speed Boost on, each secondary input is a joystick button of its own rather than an axis.
 		cInput.SetKey("Menu", Keys.Escape, "Joystick1Button10");
 	}
 }

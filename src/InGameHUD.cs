@@ -273,7 +273,7 @@ public class InGameHUD : MonoBehaviour {
 		// Indicators
 		for (int i = 0; i < NetworkPlayersManager.instance.playerGUIDs.Count; i++) {
 			if (NetworkPlayersManager.instance.playerGUIDs[i] != NetworkPlayersManager.playerHandle && NetworkPlayersManager.instance.networkPlayers[NetworkPlayersManager.instance.playerGUIDs[i]].ship != null) {
-				Vector3 iShip = (NetworkPlayersManager.instance.networkPlayers[NetworkPlayersManager.instance.playerGUIDs[i] ].ship.transform.position - gameObject.transform.position).normalized;
+				Vector3 iShip = (NetworkPlayersManager.instance.networkPlayers[NetworkPlayersManager.instance.playerGUIDs[i] ].ship.transform.position - ShipStatusController.instance.gameObject.transform.position).normalized;
 				Vector2 ind = new Vector2(iShip.x * nativeWidth/5.5f, iShip.y * nativeHeight/5.5f);
 				float distance = Vector3.Distance(ShipStatusController.instance.gameObject.transform.position, NetworkPlayersManager.instance.networkPlayers[NetworkPlayersManager.instance.playerGUIDs[i]].ship.transform.position);
 				

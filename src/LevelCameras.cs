@@ -11,13 +11,18 @@ public class LevelCameras : MonoBehaviour {
 	}
 
 	void DefaultCam() {
-		cams[camIndex].SetActive(false);
+		if (cams[camIndex] != null)
+			cams[camIndex].SetActive(false);
 		camIndex = 0;
 		droneIndex = 0;
 		ShipStatusController.instance.cam.SetActive(true);
 	}
 
 	void SetupLevelCams() {
+		if (camIndex != 0) {
+			cams[camIndex].SetActive(false);
+			ShipStatusController.instance.cam.SetActive(true);
+		}
 		cams.Clear();
 		camIndex = 0;
 		cams.Add(ShipStatusController.instance.cam);
@@ -27,6 +32,10 @@ public class LevelCameras : MonoBehaviour {
 	}
 
 	void SetupDroneCams() {
+		if (camIndex != 0) {
+			cams[camIndex].SetActive(false);
+			ShipStatusController.instance.cam.SetActive(true);
+		}
 		cams.Clear();
 		camIndex = 0;
 		cams.Add(ShipStatusController.instance.cam);
@@ -65,9 +74,21 @@ public class LevelCameras : MonoBehaviour {
 		cams[camIndex].SetActive(true);
 	}
 
+	bool AnyDrone() {
+		foreach (string guid in NetworkPlayersManager.instance.playerGUIDs) {
+			if (NetworkPlayersManager.instance.networkPlayers[guid].ship != null) {
+				return true;
+			}
+		}
+		return false;
+	}
+
 	public void NextDrone() {
+		if (!AnyDrone()) {
+			return;
+		}
 		droneIndex ++;
-		if (droneIndex == NetworkPlayersManager.instance.playerGUIDs.Count) {
+		if (droneIndex >= NetworkPlayersManager.instance.playerGUIDs.Count) {
 			droneIndex = 0;
 		}
 		if (NetworkPlayersManager.instance.networkPlayers[NetworkPlayersManager.instance.playerGUIDs[droneIndex]].ship != null) {
@@ -78,8 +99,11 @@ public class LevelCameras : MonoBehaviour {
 	}
 	
 	public void LastDrone() {
+		if (!AnyDrone()) {
+			return;
+		}
 		droneIndex --;
-		if (droneIndex < 0) {
+		if (droneIndex < 0 || droneIndex >= NetworkPlayersManager.instance.playerGUIDs.Count) {
 			droneIndex = NetworkPlayersManager.instance.playerGUIDs.Count - 1;
 		}
 		if (NetworkPlayersManager.instance.networkPlayers[NetworkPlayersManager.instance.playerGUIDs[droneIndex]].ship != null) {

@@ -36,6 +36,7 @@ public class MineController : MonoBehaviour {
             colliders[i].gameObject.SendMessage("DamageValue", damage, SendMessageOptions.DontRequireReceiver);
         }
         Destroy(this.gameObject);
+        enabled = false;
 	}
 
 	void SetOwner(GameObject newOwner) {

@@ -19,8 +19,7 @@ public class ProjectileManager : MonoBehaviour {
 	*/
 	public void Destruction(){
 		if(gameObject.audio && destroySound != null){
-			gameObject.audio.clip = destroySound;
-			gameObject.audio.Play();
+			AudioSource.PlayClipAtPoint(destroySound, gameObject.transform.position, gameObject.audio.volume);
 		}
 		
 		//Create damaging visual

@@ -96,7 +96,7 @@ public class ProjectileWeaponController : WeaponController {
 		int amountMoved = model.clipSize - clip;
 		float powerNeeded = (amountMoved)*model.powerConsumption;
 
-		if (Time.time > lastReloadTime + model.clipReloadTime && clip > 0) {
+		if (Time.time > lastReloadTime + model.clipReloadTime && (clip > 0 || model.clipSize == 0)) {
             GUILayout.Label("<color=#00ff00ff>Ready</color>", status, GUILayout.ExpandWidth(true));
             GUIStyle ammo = GUI.skin.FindStyle("WeaponAmo");
             GUILayout.Label(clip + " / " + model.clipSize, ammo, GUILayout.ExpandWidth(true));

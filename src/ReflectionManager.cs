@@ -21,6 +21,9 @@ public class ReflectionManager: MonoBehaviour {
 	}
 	
     public void LateUpdate() {
+    	if (!realtime && rtex) {
+    		return;
+    	}
     	if (fastrealtime) {
     		int faceToRender = Time.frameCount % 6;
     		int faceMask = 1 << faceToRender;
@@ -65,7 +68,9 @@ public class ReflectionManager: MonoBehaviour {
     }
     
     public void OnDisable() {
-        DestroyImmediate(cam);
+        if (cam) {
+            DestroyImmediate(cam.gameObject);
+        }
         DestroyImmediate(rtex);
     }
 }

@@ -66,6 +66,7 @@ public class ScreenShot : MonoBehaviour
 			Destroy(go);
 			if (imageCallBack != null) {
                 imageCallBack.ScreenShotDelivery(screenShot);
+                imageCallBack = null;
 			}
 			else
 			{
@@ -73,6 +74,7 @@ public class ScreenShot : MonoBehaviour
 				string filename = ScreenShotName(width, height);
 				File.WriteAllBytes(filename, bytes);
 				Debug.Log(string.Format("Took screenshot to: {0}", filename));
+				Destroy(screenShot);
 			}
 		}
 	}

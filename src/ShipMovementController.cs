@@ -67,7 +67,7 @@ public class ShipMovementController : MonoBehaviour {
 			pitch = cInput.GetAxis(InputManager.PitchAxis) * ShipStatusController.instance.hull.pitchSpeed;
 			yaw = cInput.GetAxis(InputManager.YawAxis) * ShipStatusController.instance.hull.yawSpeed;
 			
-			if(cInput.GetKey(InputManager.Boost)){
+			if(cInput.GetKey(InputManager.Boost) && ShipStatusController.instance.capacitorCapacity > engine.boostPowerConsumption*Time.deltaTime){
 				thrustActive = true;
 			}
 			else{

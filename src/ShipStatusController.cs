@@ -244,7 +244,7 @@ public class ShipStatusController : MonoBehaviour {
 			if(uLink.NetworkView.Get(this).isMine){
 				
 				
-				float leftOverDamage = 0f;
+				float leftOverDamage = damage;
 				if(shieldValue > 0f){
 					instance.Shake(0.01f);
 					leftOverDamage = damage - shieldValue;
@@ -261,7 +261,7 @@ public class ShipStatusController : MonoBehaviour {
 					StaticBurst();
 					
 					instance.Shake(0.05f);
-					if(leftOverDamage>0f){
+					if(leftOverDamage>=0f){
 						hitPoints -= leftOverDamage;
 					}
 					else{
@@ -278,10 +278,11 @@ public class ShipStatusController : MonoBehaviour {
 						NetworkPlayersManager.instance.playerDeaths++;
 						SetDeathPosition();
 						uLink.NetworkView.Get(this).RPC("Die", uLink.RPCMode.Others, message);
+						Explode();
 						uLink.NetworkView.Get(NetworkPlayersManager.instance).RPC("UpdateScores", uLink.RPCMode.Others, NetworkPlayersManager.playerHandle, NetworkPlayersManager.instance.playerKills, NetworkPlayersManager.instance.playerDeaths);
 						
 						if(damageFrom != NetworkPlayersManager.playerHandle){
-							uLink.NetworkView.Get(NetworkPlayersManager.instance.GetPlayerDetails(damageFrom).ship).RPC("Score", uLink.RPCMode.Server);
+							uLink.NetworkView.Get(NetworkPlayersManager.instance.GetPlayerDetails(damageFrom).ship).RPC("Score", NetworkPlayersManager.instance.GetPlayerDetails(damageFrom).player);
 						}
 						
 						uLink.NetworkView.Get(NetworkPlayersManager.instance.GetPlayerDetails(NetworkPlayersManager.playerHandle).ship).RPC("StopTrails", uLink.RPCMode.Others);
@@ -308,7 +309,7 @@ public class ShipStatusController : MonoBehaviour {
 	[RPC]
 	public void Die(string message){
 		NetworkChatManager.instance.AddChatNetwork("combat", message);
-		uLink.NetworkView.Get(this).RPC("Explode", uLink.RPCMode.Others);
+		Explode();
 		gameObject.transform.position = new Vector3 (1000f,1000f,1000f); //this is an ugly hack - because we don't disable the gameobject for the death. should really set a "dead" flag somewhere to account for distance based detonation or move it inactive when it goes dead)
 	}
 	
@@ -384,7 +385,7 @@ public class ShipStatusController : MonoBehaviour {
 		Ray ray = new Ray(cam.transform.position,-cam.transform.forward);
 		RaycastHit hit;
 		if(!Physics.Raycast(ray, out hit, 1f)){
-			cam.transform.Translate(-cam.transform.forward * Time.deltaTime);	
+			cam.transform.Translate(-cam.transform.forward * Time.deltaTime, Space.World);	
 		}
 	}
 	

@@ -128,11 +128,11 @@ public class ShipWeaponsController : MonoBehaviour {
 		if(weaponModel.name.Contains("Cannon"))
 		{
 			projectile.GetComponent<ProjectileController>().AOErange = 0.5f;
-			ShipStatusController.instance.Shake(.03f);
+			GetComponent<ShipStatusController>().Shake(.03f);
 		}
 		else
 		{
-			ShipStatusController.instance.Shake(.01F);
+			GetComponent<ShipStatusController>().Shake(.01F);
 		}
 	}
 	[RPC] public void StartBeam(Vector3 location,ItemWeaponModel weaponModel)
@@ -155,6 +155,7 @@ public class ShipWeaponsController : MonoBehaviour {
 				GameObject go = activeChannels[i];
 				activeChannels.Remove(activeChannels[i]);
 				Destroy(go);
+				i--;
 			}
 		}
 	}
@@ -175,6 +176,7 @@ public class ShipWeaponsController : MonoBehaviour {
 				GameObject go = activeChannels[i];
 				activeChannels.Remove(activeChannels[i]);
 				Destroy(go);
+				i--;
 			}
 		}
 	}

@@ -26,18 +26,19 @@ public class WrapMesh : MonoBehaviour {
 		// whose cast misses stays where it is.
 		for (int i = 0; i < vs.Length; i++) {
 			//Create a ray pointing from the vertex towards the center of the spherical object
-			Ray ray = new Ray(vs[i], -vs[i].normalized);
+			Vector3 worldVertex = transform.TransformPoint(vs[i]);
+			Ray ray = new Ray(worldVertex, transform.position - worldVertex);
 			RaycastHit hit = new RaycastHit();
 			
 			//We set the ray origin at the vertex, and cast towards the center, and set the max distance
 			//of our cast to mag of the vert (which just so happens to be how long the ray must travel to reach the other side)
 			//We create a small sphere cast here.  The slightly larger size helps prevent the wrapped verts from dipping back behind the surface.
-			if (Physics.SphereCast(ray, 0.05f, out hit, vs[i].magnitude)) {
+			if (Physics.SphereCast(ray, 0.05f, out hit, Vector3.Distance(worldVertex, transform.position))) {
 				
 				//The vert (which is de facto already on a ray going towards the spherical object's center) is moved to the point
 				//of collision on the side of the sphere.  I do this because sometimes the collision point is some
 				//distance away from the center of the sphere at the surface.  This is quality control method.
-				vs[i] += - vs[i].normalized * (vs[i] - hit.point).magnitude;
+				vs[i] += - vs[i].normalized * (vs[i] - transform.InverseTransformPoint(hit.point)).magnitude;
 			}
 		}
 		

@@ -22,6 +22,15 @@ public class MatchTests : PlayerTest
 		ship = Status.ship;
 	}
 
+	// Another player's ship, spawned here as that player's SpawnPlayer call spawns it.
+	GameObject SpawnOther(string name)
+	{
+		ShipWeaponsController weapons = ShipWeaponsController.instance;
+		uLink.NetworkView.Get(NetworkGameManager.instance).RPC("SpawnPlayer", uLink.RPCMode.All, new uLink.NetworkPlayer(1), name,
+			uLink.Network.AllocateViewID(), Status.hull, weapons.leftWeaponModel, weapons.rightWeaponModel);
+		return NetworkPlayersManager.instance.networkPlayers[name].ship;
+	}
+
 	[Test]
 	public void TheShipSpawnsWithItsLoadout()
 	{
@@ -52,6 +61,15 @@ public class MatchTests : PlayerTest
 		Host.Hold(KeyCode.LeftShift, true);
 		Host.Run(1f);
 		Assert.Less(Status.capacitorCapacity, Status.reactor.capacity - 3f);
+		System.Func<bool, float> gain = boost =>
+		{
+			Host.Hold(KeyCode.LeftShift, boost);
+			Vector3 before = ship.rigidbody.velocity;
+			for (int i = 0; i < 10; i++) { Status.capacitorCapacity = 0f; Host.Frame(); }
+			return (ship.rigidbody.velocity - before).magnitude;
+		};
+		float boosted = gain(true);
+		Assert.Less(boosted, gain(false) * 1.2f, "an empty capacitor gives no boost");
 		Host.Hold(KeyCode.LeftShift, false);
 		Host.Hold(KeyCode.W, false);
 		Do("key Escape");
@@ -79,6 +97,10 @@ public class MatchTests : PlayerTest
 		Host.Run(1.5f);
 		Assert.AreEqual(20, gun.clip, "reloaded");
 		Assert.Less(Status.capacitorCapacity, 75f, "the reload took power");
+		gun.model = new ItemWeaponModel { name = "Ion", clipSize = 0, powerConsumption = 2, fireRate = 10 };
+		gun.clip = 0;
+		Host.Frame();
+		Assert.IsFalse(Shows("label", "<color=#ffff00ff>Reloading</color>"), "a power weapon has no clip to reload");
 	}
 
 	[Test]
@@ -90,6 +112,8 @@ public class MatchTests : PlayerTest
 		Host.Run(1f);
 		Assert.IsTrue(beam.active);
 		Assert.AreEqual(1, ShipWeaponsController.instance.activeChannels.Count);
+		GameObject ray = ShipWeaponsController.instance.activeChannels[0];
+		Assert.AreEqual(ray.transform.position, ray.GetComponent<LineRenderer>().positions[0], "the line starts at the weapon");
 		Assert.Less(Status.capacitorCapacity, Status.reactor.capacity - 3f);
 		Status.capacitorCapacity = 0.1f;
 		Host.Run(0.1f);
@@ -123,6 +147,9 @@ public class MatchTests : PlayerTest
 		Status.DamageValue(40f);
 		Assert.AreEqual(0f, Status.shieldValue);
 		Assert.AreEqual(80f, Status.hitPoints);
+		Status.shieldValue = 10f;
+		Status.DamageValue(10f);
+		Assert.AreEqual(80f, Status.hitPoints, "the shield takes a hit of its own size whole");
 		Status.DamageValue(100f);
 		Assert.IsTrue(Status.dead);
 		Assert.AreEqual(Time.time + 10f, Status.respawnTime, 0.01f);
@@ -135,6 +162,22 @@ public class MatchTests : PlayerTest
 		Assert.AreEqual(100f, Status.capacitorCapacity, 1f);
 		Vector3 at = ship.transform.position;
 		Assert.IsTrue(NetworkGameManager.instance.spawnPoints.Any(p => p.transform.position == at));
+	}
+
+	[Test]
+	public void AKillCountsOnTheKillersSideAndEachScreenShowsOneExplosion()
+	{
+		HostMatch(0);
+		GameObject bob = SpawnOther("Bob");
+		uLink.NetworkView.Get(bob.GetComponent<ShipStatusController>()).RPC("Die", uLink.RPCMode.All, "Ann melted Bob's face");
+		Assert.AreEqual(1, Spawned.all.Count, "Bob's death, here");
+		Status.DamageFrom("Bob");
+		Status.DamageType(ShipStatusController.TypeOfDamage.Beam);
+		Status.DamageValue(200f);
+		Assert.IsTrue(Status.dead);
+		Assert.AreEqual(2, Spawned.all.Count, "Ann's own death");
+		Assert.AreEqual(0, NetworkPlayersManager.instance.playerKills, "Bob's kill is not the host's");
+		CollectionAssert.IsEmpty(Lobby.calls.Where(c => c.StartsWith("IKilledSomeone")));
 	}
 
 	[Test]
@@ -235,5 +278,32 @@ public class MatchTests : PlayerTest
 		Do("key KeypadPlus");
 		Assert.AreEqual(0, cameras.camIndex);
 		Assert.IsTrue(Status.cam.activeSelf);
+	}
+
+	[Test]
+	public void SpectatorCamerasRecoverFromLostCamerasAndDrones()
+	{
+		HostMatch(0);
+		LevelCameras cameras = LevelCameras.instance;
+		Do("key KeypadPlus");
+		GameObject overview = cameras.cams[1];
+		Do("key KeypadDivide");
+		Assert.IsFalse(overview.activeSelf, "the level cameras made anew leave no other camera on");
+		Assert.IsTrue(Status.cam.activeSelf);
+		Do("key KeypadPlus");
+		Object.Destroy(cameras.cams[1]);
+		Host.Run(0.1f);
+		Assert.AreEqual(0, cameras.camIndex, "a destroyed camera gives the view back");
+		Assert.IsTrue(Status.cam.activeSelf);
+		cameras.droneIndex = 5;
+		Do("key Keypad1");
+		Assert.AreEqual(0, cameras.droneIndex, "a shorter player list wraps the drone");
+		Assert.AreEqual(2, cameras.cams.Count, "the ship camera and the drone's");
+		cameras.droneIndex = 5;
+		Do("key Keypad0");
+		Assert.AreEqual(0, cameras.droneIndex);
+		NetworkPlayersManager.instance.networkPlayers["Ann"].ship = null;
+		Do("key Keypad1", "key Keypad0");
+		Assert.AreEqual(0, cameras.droneIndex, "no drone to watch");
 	}
 }

@@ -37,8 +37,11 @@ public static class TestScene
 			ship.AddComponent<AudioSource>();
 			ship.AddComponent<Forcefield>();
 			GameObject body = Child(ship, "Body");
-			Child(body, "WeaponLeft");
-			Child(body, "WeaponRight");
+			Child(body, "WeaponLeft").transform.localPosition = new Vector3(-1, 0, 0);
+			Child(body, "WeaponRight").transform.localPosition = new Vector3(1, 0, 0);
+			GameObject chase = Child(Child(ship, "Cams"), "Chase");
+			chase.AddComponent<Camera>();
+			chase.SetActive(false);
 			GameObject trail = Child(ship, "Trail");
 			trail.AddComponent<TrailRenderer>();
 			ship.AddComponent<TrailControl>().trails = new[] { trail };
@@ -76,7 +79,9 @@ public static class TestScene
 		missile.AddComponent<ProjectileManager>();
 		missile.AddComponent<Spawned>();
 		Prefab("Weapons/TestCharge").AddComponent<AudioSource>();
-		Prefab("Explosion").AddComponent<AudioSource>();
+		GameObject explosion = Prefab("Explosion");
+		explosion.AddComponent<AudioSource>();
+		explosion.AddComponent<Spawned>();
 	}
 
 	// The level's objects, as the engine loads them with the level.

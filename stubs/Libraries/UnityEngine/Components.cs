@@ -135,7 +135,7 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		internal Vector3[] positions = new Vector3[2];
+		public Vector3[] positions = new Vector3[2];
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 	}
 

@@ -73,6 +73,7 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (destroyed) throw new InvalidOperationException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			if (activeFlag == value) return;
 			bool was = activeInHierarchy;
 			activeFlag = value;
