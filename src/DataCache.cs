@@ -51,6 +51,7 @@ public class DataCache : MonoBehaviour {
     {
         WWW www = new WWW("http://game.example/data/version.txt");
         yield return www;
-        version = www.text;
+        if (www.error == null)
+            version = www.text;
     }
 }

@@ -49,7 +49,7 @@ public class InGameHUD : MonoBehaviour {
 		nativeHeight = 1920*Screen.height/Screen.width;
 		float ratioWidth  = Screen.width/nativeWidth;
 		float ratioHeight = Screen.height/nativeHeight;
-		GUI.matrix = Matrix4x4.TRS(new Vector3(ratioWidth, ratioHeight, 0), Quaternion.identity, new Vector3(ratioWidth, ratioHeight, 1));
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(ratioWidth, ratioHeight, 1));
 
 
 		GUI.skin = skin;

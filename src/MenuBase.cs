@@ -52,7 +52,7 @@ public class MenuBase : uLink.MonoBehaviour
         float scaleH = Screen.height / nativeHeight;
 
         //set the matric accordingly
-        GUI.matrix = Matrix4x4.TRS(new Vector3(scaleW, scaleH, 0), Quaternion.identity, new Vector3(scaleW, scaleH, 1f));
+        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(scaleW, scaleH, 1f));
 
         for (int i = 0; i < menuItems.Count; i++)
             menuItems[i].RenderSelf();

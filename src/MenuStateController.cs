@@ -136,7 +136,7 @@ public class MenuStateController : MonoBehaviour {
 	public void ChangeStateBack() {
 		StateCleanup(); // this removes the current state script
 		
-		stateStack.Remove(stateStack[stateStack.Count - 1]);
+		stateStack.RemoveAt(stateStack.Count - 1);
 		var previousState = stateStack[stateStack.Count - 1];
 		
 		StateInit(previousState);

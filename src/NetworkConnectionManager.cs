@@ -116,7 +116,7 @@ public class NetworkConnectionManager : MonoBehaviour
 	{
 		Debug.Log("Failed to connect");
 		if(!tournemantGame)
-			gameObject.GetComponent<MenuStateController>().ChangeState(MenuStateController.MenuState.PublicMatchMenu);
+			gameObject.GetComponent<MenuStateController>().ChangeStateBack();
 	}
 	
 	void uLink_OnConnectedToServer()

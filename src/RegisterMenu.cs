@@ -136,7 +136,14 @@ public class RegisterMenu : MenuBase
 
         Debug.Log(returnedHandle + " " + availability);
 
-        uLobby.AccountManager.RegisterAccount(email.text, password.text, handle.text);
+        if (available == 0)
+        {
+            uLobby.AccountManager.RegisterAccount(email.text, password.text, handle.text);
+        }
+        else
+        {
+            this.statusMessage = "unacceptable handel";
+        }
     }
 
     void OnAccountRegistered(uLobby.Account account)

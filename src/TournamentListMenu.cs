@@ -50,6 +50,7 @@ public class TournamentListMenu : MenuBase
         WWW www = new WWW(tournementList[tournementName].model.logoPath);
         yield return www;
         tournementList[tournementName].logo = www.texture;
+        www.Dispose();
     }
 
     void OnGUI()

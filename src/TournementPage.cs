@@ -19,7 +19,7 @@ public class TournementPage : MenuBase
 
         menuItems.Add(new MenuLable(tournement.model.name, new Rect(450, 200, 1300, 50)));
         menuItems.Add(new MenuLable("Starts: " + tournement.model.starts + " - Ends: " + tournement.model.ends, new Rect(450, 250, 1300, 100)));
-        menuItems.Add(new MenuLable(tournement.model.description, new Rect(450, 200, 1300, 1000)));
+        menuItems.Add(new MenuLable(tournement.model.description, new Rect(450, 350, 1300, 1000)));
 
         menuItems.Add(new MenuButton(new GUIContent("Cancel"), CancelButton, new Rect(50, nativeHeight - buttonHeight - 50, buttonWidth, buttonHeight), true, "Button"));
         menuItems.Add(new MenuButton(new GUIContent("Join Queue"), JoinQueue, new Rect(nativeWidth-buttonWidth-50, nativeHeight - buttonHeight - 50, buttonWidth, buttonHeight), true, "Button"));

@@ -17,6 +17,9 @@ public class LobbyTests : PlayerTest
 		Assert.AreEqual(MenuStateController.MenuState.LoginScreen, State);
 		Register("Bob", "b@x.org", "other");
 		Assert.AreEqual(MenuStateController.MenuState.RegisterScreen, State, "the same email again fails");
+		Do("click Cancel");
+		Register("Bb", "d@x.org", "pw");
+		Assert.AreEqual(MenuStateController.MenuState.RegisterScreen, State, "a taken handle fails");
 	}
 
 	[Test]

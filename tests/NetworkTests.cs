@@ -49,6 +49,8 @@ public class NetworkTests : PlayerTest
 		Do("click " + ArenaEntry, "wait 1");
 		Assert.AreEqual(MenuStateController.MenuState.PublicMatchMenu, State);
 		Assert.IsTrue(Shows("button", ArenaEntry));
+		Do("click Cancel");
+		Assert.AreEqual(MenuStateController.MenuState.MainMenu, State, "the list's Cancel goes back past the failed join");
 	}
 
 	[Test]

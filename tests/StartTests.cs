@@ -17,6 +17,8 @@ public class StartTests : PlayerTest
 	{
 		string www = Path.Combine(folder, "www");
 		Directory.CreateDirectory(Path.Combine(www, "game.example", "data"));
+		Boot(www);
+		Assert.IsFalse(Shows("button", "You are using an OLD version click here to download the latest version."), "no version could be read");
 		File.WriteAllText(Path.Combine(www, "game.example", "data", "version.txt"), "0.0.1");
 		Boot(www);
 		Assert.IsNull(MenuStateController.instance);

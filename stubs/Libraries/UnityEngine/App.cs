@@ -107,6 +107,7 @@ namespace UnityEngine
 		}
 
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public void Dispose() { }
 		public Texture2D texture { get { return new Texture2D(64, 64) { name = url.Substring(url.LastIndexOf('/') + 1) }; } }
 	}
 
