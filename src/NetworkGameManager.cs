@@ -168,9 +168,11 @@ public class NetworkGameManager : MonoBehaviour {
 		
     [RPC]
     public void SpawnPlayer(NetworkPlayer from, string name, NetworkViewID shipNetworkViewId, WelteVia.ItemHullModel hull, WelteVia.ItemWeaponModel weaponLeft, WelteVia.ItemWeaponModel weaponRight) {
-        //Check to see if level is built before creating character
-		while(!levelBuiltAndReady)
-		new WaitForSeconds(0.1f);
+        //Check to see if level is built before creating character; if not, spawn once it is
+		if(!levelBuiltAndReady) {
+			StartCoroutine(SpawnPlayerWhenReady(from, name, shipNetworkViewId, hull, weaponLeft, weaponRight));
+			return;
+		}
 		
 		Debug.Log("Hull "+hull.prefabName);
 		Debug.Log( "Building ship now" );
@@ -281,6 +283,12 @@ public class NetworkGameManager : MonoBehaviour {
 		}
     }
 	
+	IEnumerator SpawnPlayerWhenReady(NetworkPlayer from, string name, NetworkViewID shipNetworkViewId, WelteVia.ItemHullModel hull, WelteVia.ItemWeaponModel weaponLeft, WelteVia.ItemWeaponModel weaponRight) {
+		while(!levelBuiltAndReady)
+			yield return new WaitForSeconds(0.1f);
+		SpawnPlayer(from, name, shipNetworkViewId, hull, weaponLeft, weaponRight);
+	}
+	
 	public void RespawnShip()
 	{
 		ShipStatusController.instance.resource = 0;
@@ -300,7 +308,7 @@ public class NetworkGameManager : MonoBehaviour {
 		ShipStatusController.instance.ship.transform.position = availableSpawnPoints[UnityEngine.Random.Range(0, availableSpawnPoints.Count)].transform.position;
 		
 		ShipStatusController.instance.ship.transform.rotation = Quaternion.Euler(0f,Random.value*360f,0f);
-		uLink.NetworkView.Get(this).RPC("RespwnShipRemote", RPCMode.Others, ShipMovementController.instance.positionTo, transform.rotation.eulerAngles);
+		uLink.NetworkView.Get(this).RPC("RespwnShipRemote", RPCMode.Others, ShipStatusController.instance.ship.transform.position, ShipStatusController.instance.ship.transform.rotation.eulerAngles);
 		ShipStatusController.instance.deathCamActive = false;
 		Camera.main.cullingMask = ~((1 << LayerMask.NameToLayer("MyShip")) | (1 << LayerMask.NameToLayer("Cloak")));
 		Camera.main.transform.parent = ShipStatusController.instance.ship.transform;
@@ -315,11 +323,12 @@ public class NetworkGameManager : MonoBehaviour {
 	}
 	
 	[RPC]
-	public void RespwnShipRemote(Vector3 pos, Vector3 rot)
+	public void RespwnShipRemote(Vector3 pos, Vector3 rot, uLink.NetworkMessageInfo info)
 	{
-		transform.position = pos;
-		ShipMovementController.instance.positionTo = transform.position;
-		transform.rotation = Quaternion.Euler(rot);
-		ShipMovementController.instance.rotationTo = transform.rotation;
+		ShipMovementController ship = NetworkPlayersManager.instance.networkPlayers[NetworkPlayersManager.instance.FindPlayerName(info.sender)].ship.GetComponent<ShipMovementController>();
+		ship.transform.position = pos;
+		ship.positionTo = ship.transform.position;
+		ship.transform.rotation = Quaternion.Euler(rot);
+		ship.rotationTo = ship.transform.rotation;
 	}
 }

@@ -202,11 +202,12 @@ public class NetworkPlayersManager : MonoBehaviour
 				if (playerGUIDs[i].CompareTo(guid) < 0) //Less than
 				{
 					playerGUIDs.Insert(i, guid);
-					return;
+					break;
 				}
 			}
 			
-			playerGUIDs.Add(guid);
+			if (!playerGUIDs.Contains(guid))
+				playerGUIDs.Add(guid);
 		}
 
 		//Update all scores for this player
@@ -249,6 +250,7 @@ public class NetworkPlayersManager : MonoBehaviour
 		if (!networkPlayers.ContainsKey(name))
 		{
 			networkPlayers.Add(name, new PlayerListEntry());
+			playerGUIDs.Add(name);
 		}
 
 		networkPlayers[name].name = name;

@@ -162,6 +162,13 @@ public class MatchTests : PlayerTest
 		Assert.AreEqual(100f, Status.capacitorCapacity, 1f);
 		Vector3 at = ship.transform.position;
 		Assert.IsTrue(NetworkGameManager.instance.spawnPoints.Any(p => p.transform.position == at));
+		GameObject bob = SpawnOther("Bob");
+		Vector3 target = ShipMovementController.instance.positionTo;
+		uLink.Wire.Call(NetworkGameManager.instance, "RespwnShipRemote", new object[] { new Vector3(7, 8, 9), Vector3.zero },
+			new uLink.NetworkMessageInfo { sender = new uLink.NetworkPlayer(1) });
+		Assert.AreEqual(new Vector3(7, 8, 9), bob.transform.position, "another player's respawn moves that player's ship");
+		Assert.AreEqual(target, ShipMovementController.instance.positionTo);
+		Assert.AreEqual(Vector3.zero, NetworkGameManager.instance.transform.position);
 	}
 
 	[Test]
@@ -235,6 +242,20 @@ public class MatchTests : PlayerTest
 		Assert.IsTrue(Shows("label", "Ann - K0/D0 Badomiter: Boring"));
 		Do("wait 10");
 		Assert.AreEqual(MenuStateController.MenuState.MainMenu, State);
+	}
+
+	[Test]
+	public void ScoresThatArriveBeforeTheirPlayerAreListedWithIt()
+	{
+		HostMatch(0);
+		uLink.NetworkView scores = uLink.NetworkView.Get(NetworkPlayersManager.instance);
+		scores.RPC("UpdateScores", uLink.RPCMode.All, "Cy", 3, 1);
+		scores.RPC("AddNewPlayer", uLink.RPCMode.All, new uLink.NetworkPlayer(2), "Cy", "Cy", 2);
+		scores.RPC("UpdateScores", uLink.RPCMode.All, "Dan", 2, 0);
+		scores.RPC("SendPlayer", uLink.RPCMode.All, new PlayerListEntry(new uLink.NetworkPlayer(3), "Dan", 3, 2, 0), "Dan");
+		CollectionAssert.IsSubsetOf(new[] { "Cy", "Dan" }, NetworkPlayersManager.instance.playerGUIDs);
+		Assert.AreEqual(3, NetworkPlayersManager.instance.networkPlayers["Cy"].kills);
+		Assert.AreEqual(3, NetworkPlayersManager.instance.networkPlayers["Dan"].player.id);
 	}
 
 	[Test]
