@@ -58,10 +58,11 @@ namespace WelteVia
 		{
 			DataItemHolder itemHolder; 
 			if (dataItems.ContainsKey (key)) {
-				// Lowers the count whenever the key already exists; a key that was never requested
-				// is stored without changing the count.
-				dataRequestsOutstanding--;
+				// Lowers the count for the first reply to a key, as GetAgain counts each key once; a
+				// key that was never requested is stored without changing the count.
 				itemHolder = dataItems [key];
+				if (itemHolder.data == null)
+					dataRequestsOutstanding--;
 			} else {
 				itemHolder = new DataItemHolder();
 				itemHolder.key = key;

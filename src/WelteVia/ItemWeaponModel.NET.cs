@@ -82,7 +82,7 @@ public class ItemWeaponModelSerializerNET
     expected1.maxStack = 1;
     expected1.prefabName = "PrefabName";
     expected1.maxBoosters = 3;
-    expected1.prefabName = "WeaponType";
+    expected1.weaponType = "WeaponType";
     expected1.projectilePrefabName = "ProjectilePrefabName";
     expected1.flarePrefabName = "FlarePrefabName";
     expected1.hitPrefabPrefabName = "HitPrefabPrefabName";
@@ -114,7 +114,7 @@ public class ItemWeaponModelSerializerNET
     Assert.AreEqual(actual1.flarePrefabName, expected1.flarePrefabName);
     Assert.AreEqual(actual1.hitPrefabPrefabName, expected1.hitPrefabPrefabName);
     Assert.AreEqual(actual1.maxBoosters, expected1.maxBoosters);
-    Assert.AreEqual(actual1.prefabName, expected1.prefabName);
+    Assert.AreEqual(actual1.weaponType, expected1.weaponType);
     Assert.AreEqual(actual1.projectilePrefabName, expected1.projectilePrefabName);
     Assert.AreEqual(actual1.powerConsumption, expected1.powerConsumption);
     Assert.AreEqual(actual1.damage, expected1.damage);

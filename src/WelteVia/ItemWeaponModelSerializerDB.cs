@@ -97,7 +97,7 @@ namespace WelteVia {
 
 			model.prefabName = PrefabName;
 			model.maxBoosters = MaxBoosters;
-			model.prefabName = WeaponType;
+			model.weaponType = WeaponType;
 			model.projectilePrefabName = ProjectilePrefabName;
 			model.flarePrefabName = FlarePrefabName;
 			model.hitPrefabPrefabName = HitPrefabPrefabName;
@@ -130,7 +130,7 @@ namespace WelteVia {
 			Assert.AreEqual (model2.flarePrefabName, model.flarePrefabName);
 			Assert.AreEqual (model2.hitPrefabPrefabName, model.hitPrefabPrefabName);
 			Assert.AreEqual (model2.maxBoosters, model.maxBoosters);
-			Assert.AreEqual (model2.prefabName, model.prefabName);
+			Assert.AreEqual (model2.weaponType, model.weaponType);
 			Assert.AreEqual (model2.projectilePrefabName, model.projectilePrefabName);
 			Assert.AreEqual (model2.powerConsumption, model.powerConsumption);
 			Assert.AreEqual (model2.damage, model.damage);
