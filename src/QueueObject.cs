@@ -51,9 +51,9 @@ public class QueueObject : MenuBase {
 
         if (tryuntil < Time.time - 1.0f && tryuntil!= 0) {
             if (weWereServer) {
-                StopCoroutine(CreateGame());
+                StopCoroutine("CreateGame");
             } else {
-                StopCoroutine(FindGame());
+                StopCoroutine("FindGame");
             }
             Debug.Log("Attempt to rejoin queue");
             timeout = Time.time + 2;
@@ -80,7 +80,7 @@ public class QueueObject : MenuBase {
         tryuntil = Time.time + 5;
         weWereServer = true;
         this.gameName = gameName;
-        StartCoroutine(CreateGame());
+        StartCoroutine("CreateGame");
     }
 
 	public IEnumerator CreateGame()
@@ -118,7 +118,7 @@ public class QueueObject : MenuBase {
         weWereServer = false;
         tryuntil = Time.time + 5;
         this.gameName = gameName;
-        StartCoroutine(FindGame());
+        StartCoroutine("FindGame");
     }
 
     public IEnumerator FindGame() {
@@ -161,7 +161,7 @@ public class QueueObject : MenuBase {
         Lobby.RPC("IJoinedTournamentGame", Lobby.lobby, queueFor);
         Lobby.RemoveListener(this);
 
-        StopCoroutine(FindGame());
+        StopCoroutine("FindGame");
         ServerDataClass data = new ServerDataClass(gameName, queueFor, "FakeName", "SpaceStationLevel", null);
         this.gameObject.GetComponent<NetworkConnectionManager>().LoadLevelAndPlay(data);
         gameObject.GetComponent<MenuStateController>().ChangeState(MenuStateController.MenuState.None);

@@ -264,6 +264,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour behaviour;
 		internal readonly IEnumerator routine;
+		internal string methodName;
 		internal object waitingFor;
 		internal float resumeAt;
 		internal int startFrame;
@@ -276,5 +277,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(c => c.behaviour == this && c.routine == routine); }
+		public Coroutine StartCoroutine(string methodName) { return Host.StartCoroutine(this, (IEnumerator)Host.Methods(GetType(), methodName).First().Invoke(this, null), methodName); }
+		public void StopCoroutine(string methodName) { Host.StopCoroutines(c => c.behaviour == this && c.methodName == methodName); }
 	}
 }
