@@ -20,13 +20,13 @@ public class ServerDataClass
 	{		
 	}
 	
-	public ServerDataClass( string newGameName, string newGameMode, string newHostName, string neMapName, string newPassword)
+	public ServerDataClass( string newGameName, string newGameMode, string newHostName, string newMapName, string newPassword)
 	{
 		gameType = "BattleArenaDrones";
 		gameName = newGameName;
 		hostName = newHostName;
 		gameMode = newGameMode;
-		mapName = neMapName;
+		mapName = newMapName;
 		password = newPassword;
 		
 		SetType( ServerType.Standard);

@@ -87,7 +87,7 @@ namespace WelteVia
 			item.engine = "Engine";
 			item.engineBoosters = new string[]{"EngineBooster1","EngineBooster2"};
 			item.shield = "Shield";
-			item.shieldBoosters = new string[]{"ShielNETooster1","ShielNETooster2"};
+			item.shieldBoosters = new string[]{"ShieldBooster1","ShieldBooster2"};
 			item.reactor = "Reactor";
 			item.reactorBoosters = new string[]{"ReactorBooster1","ReactorBooster2"};
 			item.hull = "Hull";

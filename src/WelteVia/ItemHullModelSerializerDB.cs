@@ -86,11 +86,11 @@ namespace WelteVia {
 			model.yawSpeed = YawSpeed;
 			model.specialScript = SpecialScript;
 
-			BitStream BitStream = new BitStream(true);
-			BitStreamSerializer(BitStream, model);
+			BitStream stream = new BitStream(true);
+			BitStreamSerializer(stream, model);
 			
-			BitStream BitStream2 = new BitStream (BitStream._data, true);
-			ItemHullModel model2 = (ItemHullModel)BitStreamDeserializer(BitStream2);
+			BitStream stream2 = new BitStream (stream._data, true);
+			ItemHullModel model2 = (ItemHullModel)BitStreamDeserializer(stream2);
 			
 			Assert.AreEqual (model2.name, model.name);
 			Assert.AreEqual (model2.description, model.description);

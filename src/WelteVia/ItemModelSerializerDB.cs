@@ -63,12 +63,12 @@ namespace WelteVia {
 			model.name = Name;
 			model.maxStack = 1;
 
-			BitStream BitStream = new BitStream(true);
-			BitStreamSerializer(BitStream, model);
+			BitStream stream = new BitStream(true);
+			BitStreamSerializer(stream, model);
 			
-			BitStream BitStream2 = new BitStream (BitStream._data, true);
+			BitStream stream2 = new BitStream (stream._data, true);
 			ItemModel model2 = new ItemModel();
-			BitStreamDeserializer(model2, BitStream2);
+			BitStreamDeserializer(model2, stream2);
 			
 			Assert.AreEqual (model2.name, model.name);
 			Assert.AreEqual (model2.description, model.description);

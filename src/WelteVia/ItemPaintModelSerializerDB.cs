@@ -48,11 +48,11 @@ namespace WelteVia {
 			ItemPaintModel model = new ItemPaintModel();
 			model.prefabName = PrefabName;
 
-			BitStream BitStream = new BitStream(true);
-			BitStreamSerializer(BitStream, model);
+			BitStream stream = new BitStream(true);
+			BitStreamSerializer(stream, model);
 			
-			BitStream BitStream2 = new BitStream (BitStream._data, true);
-			ItemPaintModel model2 = (ItemPaintModel)BitStreamDeserializer(BitStream2);
+			BitStream stream2 = new BitStream (stream._data, true);
+			ItemPaintModel model2 = (ItemPaintModel)BitStreamDeserializer(stream2);
 			
 			Assert.AreEqual (model2.name, model.name);
 			Assert.AreEqual (model2.description, model.description);

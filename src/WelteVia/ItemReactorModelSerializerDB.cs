@@ -20,7 +20,7 @@ namespace WelteVia {
 		private static byte MaxBoosters = 3;
 		private static float Mass = 10;
 		private static float Capacity = 2.5f;
-		private static float[] Velocity = new float[] { 1.1f, 1.2f, 1.3f };
+		private static float[] PowerGeneration = new float[] { 1.1f, 1.2f, 1.3f };
 
 		public static void BitStreamSerializer(BitStream stream, System.Object instance, params object[] args) {
 			ItemReactorModel model = (ItemReactorModel)instance;
@@ -68,13 +68,13 @@ namespace WelteVia {
 			model.maxBoosters = MaxBoosters;
 			model.mass = Mass;
 			model.capacity = Capacity;
-			model.powerGeneration = Velocity;
+			model.powerGeneration = PowerGeneration;
 
-			BitStream BitStream = new BitStream(true);
-			BitStreamSerializer(BitStream, model);
+			BitStream stream = new BitStream(true);
+			BitStreamSerializer(stream, model);
 			
-			BitStream BitStream2 = new BitStream (BitStream._data, true);
-			ItemReactorModel model2 = (ItemReactorModel)BitStreamDeserializer(BitStream2);
+			BitStream stream2 = new BitStream (stream._data, true);
+			ItemReactorModel model2 = (ItemReactorModel)BitStreamDeserializer(stream2);
 			
 			Assert.AreEqual (model2.name, model.name);
 			Assert.AreEqual (model2.description, model.description);

@@ -78,11 +78,11 @@ namespace WelteVia {
 			model.fullChargePowerCost = FullChargePowerCost;
 			model.delay = Delay;
 
-			BitStream BitStream = new BitStream(true);
-			BitStreamSerializer(BitStream, model);
+			BitStream stream = new BitStream(true);
+			BitStreamSerializer(stream, model);
 			
-			BitStream BitStream2 = new BitStream (BitStream._data, true);
-			ItemShieldModel model2 = (ItemShieldModel)BitStreamDeserializer(BitStream2);
+			BitStream stream2 = new BitStream (stream._data, true);
+			ItemShieldModel model2 = (ItemShieldModel)BitStreamDeserializer(stream2);
 			
 			Assert.AreEqual (model2.name, model.name);
 			Assert.AreEqual (model2.description, model.description);

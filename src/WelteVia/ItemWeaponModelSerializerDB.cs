@@ -110,11 +110,11 @@ namespace WelteVia {
 			model.clipSize = ClipSize;
 			model.clipReloadTime = ClipReloadTime;
 
-			BitStream BitStream = new BitStream(true);
-			BitStreamSerializer(BitStream, model);
+			BitStream stream = new BitStream(true);
+			BitStreamSerializer(stream, model);
 			
-			BitStream BitStream2 = new BitStream (BitStream._data, true);
-			ItemWeaponModel model2 = (ItemWeaponModel)BitStreamDeserializer(BitStream2);
+			BitStream stream2 = new BitStream (stream._data, true);
+			ItemWeaponModel model2 = (ItemWeaponModel)BitStreamDeserializer(stream2);
 			
 			Assert.AreEqual (model2.name, model.name);
 			Assert.AreEqual (model2.description, model.description);

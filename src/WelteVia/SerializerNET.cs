@@ -81,8 +81,8 @@ namespace WelteVia
 
         stream.WriteInt32(instance.GetLength(0));
 
-        for (int length1 = 0; length1 < instance.GetLength(0); length1++)
-          stream.WriteDouble(instance[length1]);
+        for (int i0 = 0; i0 < instance.GetLength(0); i0++)
+          stream.WriteDouble(instance[i0]);
       }
       else
       {
@@ -114,9 +114,9 @@ namespace WelteVia
         stream.WriteInt32(instance.GetLength(0));
         stream.WriteInt32(instance.GetLength(1));
 
-        for (int length1 = 0; length1 < instance.GetLength(0); length1++)
-          for (int length2 = 0; length2 < instance.GetLength(1); length2++)
-            SerializerNET.WriteStringSafe(stream, instance[length1, length2]);
+        for (int i0 = 0; i0 < instance.GetLength(0); i0++)
+          for (int i1 = 0; i1 < instance.GetLength(1); i1++)
+            SerializerNET.WriteStringSafe(stream, instance[i0, i1]);
       }
       else
       {
@@ -130,9 +130,9 @@ namespace WelteVia
       {
         string[,] strings = new string[stream.ReadInt32(), stream.ReadInt32()];
 
-        for (int length1 = 0; length1 < strings.GetLength(0); length1++)
-          for (int length2 = 0; length2 < strings.GetLength(1); length2++)
-            strings[length1, length2] = SerializerNET.ReadStringSafe(stream);
+        for (int i0 = 0; i0 < strings.GetLength(0); i0++)
+          for (int i1 = 0; i1 < strings.GetLength(1); i1++)
+            strings[i0, i1] = SerializerNET.ReadStringSafe(stream);
 
         return strings;
       }
@@ -297,9 +297,9 @@ namespace WelteVia
         stream.WriteInt32(instance.GetLength(0));
         stream.WriteInt32(instance.GetLength(1));
 
-        for (int length1 = 0; length1 < instance.GetLength(0); length1++)
-          for (int length2 = 0; length2 < instance.GetLength(1); length2++)
-            SerializerNET.WriteUnknownSafe(stream, instance[length1, length2]);
+        for (int i0 = 0; i0 < instance.GetLength(0); i0++)
+          for (int i1 = 0; i1 < instance.GetLength(1); i1++)
+            SerializerNET.WriteUnknownSafe(stream, instance[i0, i1]);
       }
       else
       {
@@ -313,9 +313,9 @@ namespace WelteVia
       {
         type[,] objArray = new type[stream.ReadInt32(), stream.ReadInt32()];
 
-        for (int length1 = 0; length1 < objArray.GetLength(0); length1++)
-          for (int length2 = 0; length2 < objArray.GetLength(1); length2++)
-            objArray[length1, length2] = SerializerNET.ReadUnknownSafe<type>(stream);
+        for (int i0 = 0; i0 < objArray.GetLength(0); i0++)
+          for (int i1 = 0; i1 < objArray.GetLength(1); i1++)
+            objArray[i0, i1] = SerializerNET.ReadUnknownSafe<type>(stream);
 
         return objArray;
       }
