@@ -14,7 +14,7 @@ public class BeamWeaponController : WeaponController {
 				base.FireStart ();
 				if (active) {
 						Debug.Log ("Firing");
-						uLink.NetworkView.Get (ShipWeaponsController.instance).RPC ("StartBeam", uLink.RPCMode.All, gameObject.transform.position, (WelteVia.ItemWeaponModel) model);
+						uLink.NetworkView.Get (ShipWeaponsController.instance).RPC ("StartBeam", uLink.RPCMode.All, gameObject.transform.position, model);
 				}
 		}
 		public void Update () {
@@ -30,7 +30,7 @@ public class BeamWeaponController : WeaponController {
 				base.FireStop ();
 				if (!active) {
 						Debug.Log ("Stop Firing");
-						uLink.NetworkView.Get (ShipWeaponsController.instance).RPC ("EndBeam", uLink.RPCMode.All, (WelteVia.ItemWeaponModel) model);
+						uLink.NetworkView.Get (ShipWeaponsController.instance).RPC ("EndBeam", uLink.RPCMode.All, model);
 				}
 		}
 

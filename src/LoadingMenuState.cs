@@ -42,10 +42,10 @@ public class LoadingMenuState : MenuBase {
 	void OnGUI() {
 		base.OnGUI();
 		
-		GUIUtility.RotateAroundPivot((float)rotation, new Vector2 (Screen.width / 2, Screen.height / 2));
+		GUIUtility.RotateAroundPivot(rotation, new Vector2 (Screen.width / 2, Screen.height / 2));
 		GUI.DrawTexture(new Rect(nativeWidth/2-loadingWheel.width/2, nativeHeight/2-loadingWheel.height/2, loadingWheel.width, loadingWheel.height),loadingWheel);
 		
-		GUIUtility.RotateAroundPivot(-(float)rotation, new Vector2 (Screen.width / 2, Screen.height / 2));
+		GUIUtility.RotateAroundPivot(-rotation, new Vector2 (Screen.width / 2, Screen.height / 2));
 		GUI.DrawTexture(new Rect(nativeWidth/2-loadingButton.width/2, nativeHeight/2-loadingButton.height/2, loadingButton.width, loadingButton.height),loadingButton);
 	}
 

@@ -54,7 +54,7 @@ namespace WelteVia
 		
 		static BayModel BitStreamDeserializer1(BitStream stream)
 		{
-			var result = new BayModel {
+			return new BayModel {
 				weapons = SerializerNET.ReadStringsSafe(stream),
 				weaponBoosters = SerializerNET.ReadStrings2Safe(stream),
 				engine = SerializerNET.ReadStringSafe(stream),
@@ -68,7 +68,6 @@ namespace WelteVia
 				paint = SerializerNET.ReadStringsSafe(stream),
 				decals = SerializerNET.ReadObjectsSafe<DecalPlacementModel>(stream)
 			};
-			return result;
 		}
 
 

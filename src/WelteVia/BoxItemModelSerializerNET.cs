@@ -46,12 +46,11 @@ namespace WelteVia
 		
 		static BoxItemModel BitStreamDeserializer1(BitStream stream)
 		{
-			var result = new BoxItemModel {
+			return new BoxItemModel {
 				type = SerializerNET.ReadStringSafe(stream),
 				unlocked = stream.ReadBoolean(),
 				items = SerializerNET.ReadObjectsSafe<StackItemModel>(stream)
 			};
-			return result;
 		}
 
 

@@ -46,13 +46,12 @@ namespace WelteVia
 		
 		static DecalPlacementModel BitStreamDeserializer1(BitStream stream)
 		{
-			var result = new DecalPlacementModel {
+			return new DecalPlacementModel {
 				decal = SerializerNET.ReadStringSafe(stream),
 				position = SerializerNET.ReadVector3Safe(stream),
 				rotation = SerializerNET.ReadVector3Safe(stream),
 				scale = SerializerNET.ReadVector3Safe(stream)
 			};
-			return result;
 		}
 
 

@@ -44,8 +44,7 @@ namespace WelteVia {
 			byte version = stream.ReadByte();
 			
 			if (version == 1) {
-				PlayerModel model = BitStreamDeserializer1(stream);
-				return model;
+				return BitStreamDeserializer1(stream);
 			}
 			if (version == 2) {
 				return BitStreamDeserializer2(stream);

@@ -57,7 +57,7 @@ namespace WelteVia
     public static ItemModel DeserializerItemModel(byte[] data)
     {
       var stream = new BitStream(data, true);
-      return (ItemModel) ReadUnknownSafe<ItemModel>(stream);
+      return ReadUnknownSafe<ItemModel>(stream);
     }
 
     public static void WriteVector3Safe(BitStream stream, Vector3 instance)
@@ -69,8 +69,7 @@ namespace WelteVia
 
     public static Vector3 ReadVector3Safe(BitStream stream)
     {
-      var vector1 = new Vector3((float)stream.ReadDouble(), (float)stream.ReadDouble(), (float) stream.ReadDouble());
-      return vector1;
+      return new Vector3((float)stream.ReadDouble(), (float)stream.ReadDouble(), (float) stream.ReadDouble());
     }
 
     public static void WriteFloatsSafe(BitStream stream, float[] instance)

@@ -44,11 +44,10 @@ namespace WelteVia
 		
 		static StackItemModel BitStreamDeserializer1(BitStream stream)
 		{
-			var result = new StackItemModel {
+			return new StackItemModel {
 				itemName = stream.Read<string>(),
 				qty = stream.Read<int>()
 			};
-			return result;
 		}
 
 

@@ -42,8 +42,7 @@ namespace WelteVia
       byte ver = stream.ReadByte();
       if (ver == V)
       {
-        var instance = BitStreamDeserializer1(stream);
-        return instance;
+        return BitStreamDeserializer1(stream);
       }
 
       throw new UnityException("Unknown version " + ver);

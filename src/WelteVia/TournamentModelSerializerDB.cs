@@ -48,15 +48,14 @@ namespace WelteVia
 			switch (version)
 			{
 				case V:
-					var obj = BitStreamDeserializer1(stream);
-					return obj;
+					return BitStreamDeserializer1(stream);
 			}
 			throw new UnityException("Unknown version " + version);
 		}
 		
 		static TournamentModel BitStreamDeserializer1(BitStream stream)
 		{
-			var result = new TournamentModel {
+			return new TournamentModel {
 				name = stream.ReadString(),
 				description = stream.ReadString(),
 				logoPath = stream.ReadString(),
@@ -70,7 +69,6 @@ namespace WelteVia
 				prizes = stream.ReadInt32(),
 				limitHulls = stream.ReadBoolean()
 			};
-			return result;
 		}
 
 

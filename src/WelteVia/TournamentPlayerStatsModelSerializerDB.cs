@@ -41,15 +41,14 @@ namespace WelteVia
 			switch (version)
 			{
 				case V:
-					var obj = BitStreamDeserializer1(stream);
-					return obj;
+					return BitStreamDeserializer1(stream);
 			}
 			throw new UnityException("Unknown version " + version);
 		}
 		
 		static TournamentPlayerStatsModel BitStreamDeserializer1(BitStream stream)
 		{
-			var result = new TournamentPlayerStatsModel {
+			return new TournamentPlayerStatsModel {
 				games = stream.ReadInt32(),
 				kills = stream.ReadInt32(),
 				deaths = stream.ReadInt32(),
@@ -57,7 +56,6 @@ namespace WelteVia
 				rank = (TournamentPlayerStatsModel.Rank)stream.ReadInt32(),
 				position = stream.ReadInt32()
 			};
-			return result;
 		}
 
 

@@ -40,22 +40,20 @@ namespace WelteVia
 			switch (version)
 			{
 				case V:
-					var obj = BitStreamDeserializer1(stream);
-					return obj;
+					return BitStreamDeserializer1(stream);
 			}
 			throw new UnityException("Unknown version " + version);
 		}
 		
 		static TournamentStatsModel BitStreamDeserializer1(BitStream stream)
 		{
-			var result = new TournamentStatsModel {
+			return new TournamentStatsModel {
 				games = stream.ReadInt32(),
 				A_B = (float)stream.ReadDouble(),
 				B_C = (float)stream.ReadDouble(),
 				bestRanks = SerializerDB.ReadFloatsSafe(stream),
 				bestPlayers = SerializerDB.ReadStringsSafe(stream)
 			};
-			return result;
 		}
 
 
