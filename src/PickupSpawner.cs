@@ -71,8 +71,8 @@ public class PickupSpawner : uLink.MonoBehaviour
 		// Check if it is a player ship
 		if (collider.tag == "Player" && collider.gameObject.uLinkNetworkView().isMine) {
 			ShipStatusController status = collider.gameObject.GetComponent<ShipStatusController>();
-			// A ship already holding 3 or more resources leaves the pickup in place.
-			if(status.resource < 3){
+			// A ship already holding maxResource or more resources leaves the pickup in place.
+			if(status.resource < status.maxResource){
 			uLink.NetworkView.Get (this).RPC ("SetAvailability", uLink.RPCMode.AllBuffered, false);
 			uLink.NetworkView.Get (this).RPC ("PlayPickupSoundOnNetwork", uLink.RPCMode.All);
 			
